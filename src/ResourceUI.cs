@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class ResourceUI : MonoBehaviour {
+       public void    ClickAddActionPointButton()
+    {
+    }
+    public void    ClickAddCubicButton()
+    {
+        // The tab index is set before the shop is shown, so the shop opens on the cubic tab.
+        MainRootUI.mShopUI.GetComponent<ShopUI>().miCurShopIndex = 0;
+        MainRootUI.HideAllShowUI(MainRootUI.UIType.Shop);
+    }
+    public void    ClickAddGoldButton()
+    {
+        // Index 1 opens the shop on the gold tab.
+        MainRootUI.mShopUI.GetComponent<ShopUI>().miCurShopIndex = 1;
+        MainRootUI.HideAllShowUI(MainRootUI.UIType.Shop);
+    }
+    
+	// Use this for initialization
+    private void    Start()
+    {
+    }
+
+    // Update is called once per frame
+    private void    Update()
+	{
+	}
+}
