@@ -1523,7 +1523,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 		mUIFocusStack.Clear();
 	}
 	
-	public void ShowMsgPopup( MsgPopupType eMsgPopypType, string Msg, MsgPopupUI.ResultCallback OKCallback, MsgPopupUI.ResultCallback CancelCallback )
+	public void ShowMsgPopup( MsgPopupType eMsgPopypType, string Msg, MsgPopupUI.ResultCallback OKCallback = null, MsgPopupUI.ResultCallback CancelCallback = null )
 	{
 		if ( mMsgPopup )
 		{
@@ -1534,7 +1534,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 		PushUIFocus( mMsgPopup );
 	}
 	
-	public void ShowMsgPopup( MsgPopupType eMsgPopypType, uint iLanguageStringCode, MsgPopupUI.ResultCallback OKCallback, MsgPopupUI.ResultCallback CancelCallback )
+	public void ShowMsgPopup( MsgPopupType eMsgPopypType, uint iLanguageStringCode, MsgPopupUI.ResultCallback OKCallback = null, MsgPopupUI.ResultCallback CancelCallback = null )
 	{
 		mMsgPopup = (GameObject)Instantiate( Resources.Load<GameObject>( "UI/Prefab/MsgPopup" ) );
 		mMsgPopup.GetComponent<MsgPopupUI>().Show( eMsgPopypType, GetMessageStr(iLanguageStringCode), OKCallback, CancelCallback );
@@ -1944,7 +1944,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 	
 	public delegate void WaitingPopupCallback();
 	
-	public void ShowWaitingPopup( string Msg, PacketType eWaitingPacketType, WaitingPopupCallback deEndWaitingPopupCallback, WaitingPopupCallback deErrorWaitingPopupCallback )
+	public void ShowWaitingPopup( string Msg, PacketType eWaitingPacketType, WaitingPopupCallback deEndWaitingPopupCallback = null, WaitingPopupCallback deErrorWaitingPopupCallback = null )
 	{
 		if ( mWaitingPopup )
 		{
@@ -3349,7 +3349,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 		mMissionGroupTable.SetValue( Name, iValue, eValueSetType );
 	}
 	
-	public void SendMissionValue( WaitingPopupCallback deEndWaitingPopupCallback, WaitingPopupCallback deErrorWaitingPopupCallback )
+	public void SendMissionValue( WaitingPopupCallback deEndWaitingPopupCallback = null, WaitingPopupCallback deErrorWaitingPopupCallback = null )
 	{
 		IDictionaryEnumerator Enumerator = mMissionTable.GetMissionDic().GetEnumerator();
 		int iSendIndex = 0;

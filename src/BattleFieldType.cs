@@ -1,0 +1,7 @@
+public enum BattleFieldType
+{
+	Infinity,
+	DailyDungeon,
+	Tutorial,
+	Scene,
+}

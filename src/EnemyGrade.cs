@@ -1,0 +1,6 @@
+public enum EnemyGrade
+{
+	Normal,
+	Elite,
+	Boss,
+}

@@ -1,0 +1,5 @@
+public enum LeagueWeekType
+{
+	ThisWeek,
+	LastWeek,
+}

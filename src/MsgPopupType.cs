@@ -1,0 +1,5 @@
+public enum MsgPopupType
+{
+	OK,
+	OKCancel,
+}
