@@ -38,6 +38,19 @@ namespace UnityEngine
             return t.gameObject;
         }
 
+        // The scene's root objects, for the host's plain renderer.
+        public static GameObject[] Roots() { return sRoots.ToArray(); }
+
+        // The object at "/Root/Child/..." if it exists; no placeholder is made.
+        public static GameObject FindExisting(string path)
+        {
+            string[] parts = path.Trim('/').Split('/');
+            GameObject go = sRoots.Find(root => root.name == parts[0]);
+            for (int i = 1; go != null && i < parts.Length; i++)
+                go = go.transform.mChildren.Find(t => t.name == parts[i])?.gameObject;
+            return go;
+        }
+
         public static void Step(float deltaSeconds)
         {
             Time.Advance(deltaSeconds);

@@ -1,0 +1,218 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// Lobby screen: the user, the chosen UI hero with its equipped items, the hero cards, and this
+/// week's league ranks, whose rows open the rank hero info.
+/// </summary>
+public class LobbyUI : MonoBehaviour
+{
+	GameObject mRankItemPrefab;
+	GameObject mHeroItemPrefab;
+
+	GameObject mRankScrollViewGObj;
+	GameObject mRankGridGObj;
+	GameObject mHeroScrollViewGObj;
+	GameObject mHeroGridGObj;
+	GameObject mRankHeroInfoGObj;
+
+	public void Init()
+	{
+		SetLanguageUI();
+		GameManager.TweenPlay( transform );
+
+		// 히어로 카드( HeroItemEvent )로 고른 히어로가 바뀌었으면 UI 히어로를 다시 읽는다
+		if ( GameManager.Instance.mUIHero == null || GameManager.Instance.mUIHero.mHeroData.miCode != GameManager.Instance.miHeroCode )
+		{
+			GameManager.Instance.LoadUIHero();
+		}
+		GameManager.Instance.mUIHero.CalcStatus();
+		GameManager.Instance.SetUIHeroTransform( transform.FindChild( "HeroPos" ), Vector3.zero, 1.0f );
+
+		mRankHeroInfoGObj.SetActive( false );
+
+		UpdateUserInfo();
+		UpdateEquipItemList();
+		UpdateHeroList();
+		UpdateRankList();
+	}
+
+	void SetLanguageUI()
+	{
+		UILabel oLabel = transform.FindChild( "League/Text" ).GetComponent<UILabel>();
+		oLabel.text = LM.GetDic( "리그" );
+		oLabel = mRankHeroInfoGObj.transform.FindChild( "CloseButton/Text" ).GetComponent<UILabel>();
+		oLabel.text = LM.GetDic( "확인" );
+	}
+
+	void UpdateUserInfo()
+	{
+		Hero oHero = GameManager.Instance.mUIHero;
+		Transform oUserInfo = transform.FindChild( "UserInfo" );
+		oUserInfo.FindChild( "NickLabel" ).GetComponent<UILabel>().text = GameManager.Instance.mUserNick;
+		oUserInfo.FindChild( "LevelLabel" ).GetComponent<UILabel>().text = "Lv." + GameManager.Instance.miUserLevel;
+		oUserInfo.FindChild( "HeroNameLabel" ).GetComponent<UILabel>().text = oHero.mHeroData.mName;
+		oUserInfo.FindChild( "HeroLevelLabel" ).GetComponent<UILabel>().text = "Lv." + oHero.miLevel;
+	}
+
+	// 장착 슬롯 6개. 누르면 히어로 관리의 장비 탭으로 갈수 있는 팝업
+	public void UpdateEquipItemList()
+	{
+		Hero oHero = GameManager.Instance.mUIHero;
+		for ( int i = 0; i < oHero.mEquipItemList.Length; i++ )
+		{
+			ItemCellData oCellData = new ItemCellData();
+			oCellData.Index = i;
+			oCellData.mItem = oHero.mEquipItemList[i];
+			oCellData.mItemPopupType = ItemPopupType.LobbyEquipHero;
+			oCellData.meBackUIType = MainRootUI.UIType.Lobby;
+			oCellData.meItemType = (oCellData.mItem != null) ? oCellData.mItem.mItemData.meItemType : ItemType.None;
+
+			Transform oSlot = transform.FindChild( string.Format( "EquipItemList/Item{0:00}", i + 1 ) );
+			oSlot.GetComponent<ItemUI>().UpdateData( oCellData );
+		}
+	}
+
+	/// <summary>
+	/// One card (prefab "UI/Prefab/HeroItem", HeroItemEvent) per hero of the table; the chosen
+	/// one is marked and the ones not opened yet are locked.
+	/// </summary>
+	void UpdateHeroList()
+	{
+		HeroTable oHeroTable = GameManager.Instance.mHeroTable;
+		for ( int i = 0; i < oHeroTable.miCount; i++ )
+		{
+			GameObject oHeroItemGObj;
+			if ( i < mHeroGridGObj.transform.childCount )
+			{
+				oHeroItemGObj = mHeroGridGObj.transform.GetChild( i ).gameObject;
+			}
+			else
+			{
+				oHeroItemGObj = (GameObject)Instantiate( mHeroItemPrefab );
+				oHeroItemGObj.transform.parent = mHeroGridGObj.transform;
+				oHeroItemGObj.transform.localScale = Vector3.one;
+			}
+
+			HeroData oHeroData = oHeroTable.GetByIndex( i );
+			oHeroItemGObj.GetComponent<HeroItemEvent>().miHeroCode = oHeroData.miCode;
+
+			oHeroItemGObj.transform.FindChild( "NameLabel" ).GetComponent<UILabel>().text = oHeroData.mName;
+			oHeroItemGObj.transform.FindChild( "Icon" ).GetComponent<UITexture>().mainTexture = Resources.Load<Texture>( "UI/Static Sprite/Unit_Photo/" + oHeroData.mPrefabName );
+			oHeroItemGObj.transform.FindChild( "LockSprite" ).gameObject.SetActive( !oHeroData.mbOpen );
+			oHeroItemGObj.transform.FindChild( "Select" ).gameObject.SetActive( oHeroData.miCode == GameManager.Instance.miHeroCode );
+		}
+
+		mHeroGridGObj.GetComponent<UIGrid>().Reposition();
+		mHeroScrollViewGObj.GetComponent<UIScrollView>().ResetPosition();
+	}
+
+	/// <summary>
+	/// Ranks this week's league list and binds a RankItem cell to each row; also shows the
+	/// user's score and the time left in the league week.
+	/// </summary>
+	public void UpdateRankList()
+	{
+		List<LeagueRank> oLeagueRankList = GameManager.Instance.mLeagueRankList;
+		if ( oLeagueRankList.Count > 0 )
+		{
+			GameManager.Instance.SortLeagueRankList( LeagueWeekType.ThisWeek );
+		}
+
+		for ( int i = 0; i < oLeagueRankList.Count; i++ )
+		{
+			GameObject oRankItemGObj;
+			if ( i < mRankGridGObj.transform.childCount )
+			{
+				oRankItemGObj = mRankGridGObj.transform.GetChild( i ).gameObject;
+			}
+			else
+			{
+				oRankItemGObj = (GameObject)Instantiate( mRankItemPrefab );
+				oRankItemGObj.transform.parent = mRankGridGObj.transform;
+				oRankItemGObj.transform.localScale = Vector3.one;
+			}
+			oRankItemGObj.SetActive( true );
+
+			RankItemCellData oCellData = new RankItemCellData();
+			oCellData.Index = i;
+			oCellData.miIndex = i;
+			oCellData.mLeagueRank = oLeagueRankList[i];
+			oCellData.mLoabbyUI = this;
+			oRankItemGObj.GetComponent<RankItemUI>().UpdateData( oCellData );
+		}
+
+		for ( int i = oLeagueRankList.Count; i < mRankGridGObj.transform.childCount; i++ )
+		{
+			mRankGridGObj.transform.GetChild( i ).gameObject.SetActive( false );
+		}
+
+		mRankGridGObj.GetComponent<UIGrid>().Reposition();
+		mRankScrollViewGObj.GetComponent<UIScrollView>().ResetPosition();
+
+		UILabel oLabel = transform.FindChild( "League/ScoreLabel" ).GetComponent<UILabel>();
+		oLabel.text = GameManager.Instance.miScore.ToString();
+		oLabel = transform.FindChild( "League/RemainTimeLabel" ).GetComponent<UILabel>();
+		oLabel.text = GameManager.Instance.GetServerLeagueRemainTimeStr();
+	}
+
+	/// <summary>
+	/// iIndex is the row in GameManager.mLeagueRankList. It becomes the selected rank, whose hero
+	/// info the reply (NetworkInGame.ReadLeagueHeroInfo) fills in.
+	/// </summary>
+	public void ShowRankHeroInfo( int iIndex )
+	{
+		GameManager.Instance.miSelectLeagueRankIndex = iIndex;
+		LeagueRank oLeagueRank = GameManager.Instance.GetSelectLeagueRank();
+
+		NetworkInGame.AddSendPacket( PacketType.PT_G_TCP_LEAGUE_HERO_INFO, new SendLeagueHeroInfo( GameManager.Instance.miLeagueIndex, GameManager.Instance.miLeagueGroup, oLeagueRank.mNick ) );
+		GameManager.Instance.ShowWaitingPopup( "Waiting...", PacketType.PT_G_TCP_LEAGUE_HERO_INFO, EndReceiveLeagueHeroInfo );
+	}
+
+	public void EndReceiveLeagueHeroInfo()
+	{
+		LeagueRank oLeagueRank = GameManager.Instance.GetSelectLeagueRank();
+		HeroData oHeroData = GameManager.Instance.mHeroTable.Get( oLeagueRank.miHeroCode );
+
+		mRankHeroInfoGObj.SetActive( true );
+		mRankHeroInfoGObj.transform.FindChild( "RankLabel" ).GetComponent<UILabel>().text = oLeagueRank.miRank.ToString();
+		mRankHeroInfoGObj.transform.FindChild( "NickLabel" ).GetComponent<UILabel>().text = oLeagueRank.mNick;
+		mRankHeroInfoGObj.transform.FindChild( "ScoreLabel" ).GetComponent<UILabel>().text = oLeagueRank.miScore.ToString();
+		mRankHeroInfoGObj.transform.FindChild( "HeroNameLabel" ).GetComponent<UILabel>().text = oHeroData.mName;
+		mRankHeroInfoGObj.transform.FindChild( "Icon" ).GetComponent<UITexture>().mainTexture = Resources.Load<Texture>( "UI/Static Sprite/Unit_Photo/" + oHeroData.mPrefabName );
+		mRankHeroInfoGObj.transform.FindChild( "InfoLabel" ).GetComponent<UILabel>().text = oLeagueRank.mHeroInfo;
+	}
+
+	public void ClickRankHeroInfoCloseButton()
+	{
+		mRankHeroInfoGObj.SetActive( false );
+	}
+
+	void Awake()
+	{
+		mRankItemPrefab = Resources.Load<GameObject>( "UI/Prefab/RankItem" );
+		mHeroItemPrefab = Resources.Load<GameObject>( "UI/Prefab/HeroItem" );
+
+		mRankScrollViewGObj = transform.FindChild( "League/ScrollView" ).gameObject;
+		mRankGridGObj = mRankScrollViewGObj.transform.FindChild( "Grid" ).gameObject;
+		mHeroScrollViewGObj = transform.FindChild( "HeroList/ScrollView" ).gameObject;
+		mHeroGridGObj = mHeroScrollViewGObj.transform.FindChild( "Grid" ).gameObject;
+		mRankHeroInfoGObj = transform.FindChild( "RankHeroInfo" ).gameObject;
+	}
+
+	// Use this for initialization
+	void Start ()
+	{
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+		// 로비에서 뒤로가기는 게임 종료 팝업
+		if ( GameManager.Instance.GetBackKeyDown( gameObject ) )
+		{
+			GameManager.Instance.ShowExitPopup();
+		}
+	}
+}
