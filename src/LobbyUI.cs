@@ -16,6 +16,7 @@ public class LobbyUI : MonoBehaviour
 	GameObject mHeroScrollViewGObj;
 	GameObject mHeroGridGObj;
 	GameObject mRankHeroInfoGObj;
+	LeagueWeekType meRankWeekType = LeagueWeekType.ThisWeek;
 
 	public void Init()
 	{
@@ -109,15 +110,15 @@ public class LobbyUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Ranks this week's league list and binds a RankItem cell to each row; also shows the
+	/// Ranks the shown week's league list and binds a RankItem cell to each row; also shows the
 	/// user's score and the time left in the league week.
 	/// </summary>
 	public void UpdateRankList()
 	{
-		List<LeagueRank> oLeagueRankList = GameManager.Instance.mLeagueRankList;
+		List<LeagueRank> oLeagueRankList = ( meRankWeekType == LeagueWeekType.ThisWeek ) ? GameManager.Instance.mLeagueRankList : GameManager.Instance.mLastLeagueRankList;
 		if ( oLeagueRankList.Count > 0 )
 		{
-			GameManager.Instance.SortLeagueRankList( LeagueWeekType.ThisWeek );
+			GameManager.Instance.SortLeagueRankList( meRankWeekType );
 		}
 
 		for ( int i = 0; i < oLeagueRankList.Count; i++ )
@@ -184,6 +185,70 @@ public class LobbyUI : MonoBehaviour
 		mRankHeroInfoGObj.transform.FindChild( "InfoLabel" ).GetComponent<UILabel>().text = oLeagueRank.mHeroInfo;
 	}
 
+	public void ClickBattleButton()
+	{
+		NetworkInGame.AddSendPacket( PacketType.PT_G_TCP_GAMESTART, null );
+		GameManager.Instance.ShowWaitingPopup( "Waiting...", PacketType.PT_G_TCP_GAMESTART );
+		GameManager.Instance.LoadBattleField( BattleFieldType.Infinity, null, null );
+	}
+
+	public void ClickDailyDungeonButton()
+	{
+		MainRootUI.HideAllShowUI( MainRootUI.UIType.DailyDungeon );
+	}
+
+	public void ClickExploreDungeonButton()
+	{
+		MainRootUI.HideAllShowUI( MainRootUI.UIType.ExploreDungeon );
+	}
+
+	public void ClickHeroManageButton()
+	{
+		MainRootUI.HideAllShowUI( MainRootUI.UIType.HeroManage );
+	}
+
+	public void ClickInventoryButton()
+	{
+		MainRootUI.HideAllShowUI( MainRootUI.UIType.Inventory );
+	}
+
+	public void ClickShopButton()
+	{
+		MainRootUI.HideAllShowUI( MainRootUI.UIType.Shop );
+	}
+
+	public void ClickOptionButton()
+	{
+		GameManager.Instance.ShowOptionPopup();
+	}
+
+	public void ClickTutorialButton()
+	{
+		GameManager.Instance.PlayTutorial();
+	}
+
+	public void ClickUserInfoButton()
+	{
+		GameManager.Instance.ShowUserInfoPopup();
+	}
+
+	public void ClickThisWeekRankButton()
+	{
+		SendLeagueRankList( LeagueWeekType.ThisWeek );
+	}
+
+	public void ClickLastWeekRankButton()
+	{
+		SendLeagueRankList( LeagueWeekType.LastWeek );
+	}
+
+	void SendLeagueRankList( LeagueWeekType eLeagueWeekType )
+	{
+		meRankWeekType = eLeagueWeekType;
+		NetworkInGame.AddSendPacket( PacketType.PT_G_TCP_LEAGUERANK_LIST, new SendLeagueRankList( GameManager.Instance.miLeagueIndex, GameManager.Instance.miLeagueGroup, (byte)eLeagueWeekType ) );
+		GameManager.Instance.ShowWaitingPopup( "Waiting...", PacketType.PT_G_TCP_LEAGUERANK_LIST, UpdateRankList );
+	}
+
 	public void ClickRankHeroInfoCloseButton()
 	{
 		mRankHeroInfoGObj.SetActive( false );
@@ -201,11 +266,6 @@ public class LobbyUI : MonoBehaviour
 		mRankHeroInfoGObj = transform.FindChild( "RankHeroInfo" ).gameObject;
 	}
 
-	// Use this for initialization
-	void Start ()
-	{
-	}
-	
 	// Update is called once per frame
 	void Update ()
 	{

@@ -1,0 +1,181 @@
+// Stand-in for the host program (what Unity's player does when it runs the game): it starts the
+// engine stand-in, builds each scene's root objects and their scripts when the game loads a level,
+// runs the frames in real time at the target frame rate, and reads one action a line on standard
+// input, the way a player's taps reach the game:
+//   tap PATH METHOD [ARG]   calls METHOD on the scripts of the object at PATH, as an NGUI button does
+//   key NAME                the key is down for one frame (the phone's back key is Escape)
+//   focus on|off            the app gains or loses focus
+//   wait SECONDS            lets the game run for that long before the next action
+//   screen                  prints the active objects with their label texts (the plain renderer)
+//   quit
+// Usage: Player CHANNEL_HOST CHANNEL_PORT [DATA_FOLDER]
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Application.persistentDataPath = args.Length > 2 ? args[2] : Path.Combine(Environment.CurrentDirectory, "PlayerData");
+        Scenes.SetChannelServer(args.Length > 0 ? args[0] : "127.0.0.1", args.Length > 1 ? int.Parse(args[1]) : 15000);
+        Engine.SceneLoader = Scenes.Load;
+        Scenes.Load(Scenes.First);
+
+        BlockingCollection<string> lines = new BlockingCollection<string>();
+        Thread reader = new Thread(() =>
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null)
+                lines.Add(line);
+            lines.Add("quit");
+        });
+        reader.IsBackground = true;
+        reader.Start();
+
+        Stopwatch clock = Stopwatch.StartNew();
+        double last = 0.0;
+        double resumeAt = 0.0;
+        while (!Engine.QuitRequested)
+        {
+            if (clock.Elapsed.TotalSeconds >= resumeAt && lines.TryTake(out string command))
+                resumeAt = clock.Elapsed.TotalSeconds + Run(command);
+            double now = clock.Elapsed.TotalSeconds;
+            Engine.Step((float)Math.Min(now - last, 0.25));
+            last = now;
+            int fps = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
+            double sleep = last + 1.0 / fps - clock.Elapsed.TotalSeconds;
+            if (sleep > 0)
+                Thread.Sleep(TimeSpan.FromSeconds(sleep));
+        }
+        return 0;
+    }
+
+    // Runs one action; returns how long the game runs before the next.
+    static double Run(string line)
+    {
+        List<string> words = Split(line);
+        if (words.Count == 0)
+            return 0.0;
+        try
+        {
+            switch (words[0])
+            {
+                case "tap":
+                    Tap(words);
+                    break;
+                case "key":
+                    Input.PressKey(words[1].ToLowerInvariant() == "back" ? KeyCode.Escape : Enum.Parse<KeyCode>(words[1], true));
+                    break;
+                case "focus":
+                    Engine.Focus(words[1] == "on");
+                    break;
+                case "wait":
+                    return double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
+                case "screen":
+                    foreach (GameObject root in Engine.Roots())
+                        Print(root, 0);
+                    break;
+                case "quit":
+                    Application.Quit();
+                    break;
+                default:
+                    Console.WriteLine("unknown action: " + words[0]);
+                    break;
+            }
+        }
+        catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is FormatException)
+        {
+            Console.WriteLine("bad action: " + line + " (" + e.Message + ")");
+        }
+        return 0.0;
+    }
+
+    // The path may hold spaces ("/UI Root/LobbyUI"): it runs up to the first word that names a
+    // method of the scripts of the object found so far.
+    static void Tap(List<string> words)
+    {
+        for (int k = 2; k < words.Count; k++)
+        {
+            GameObject target = Engine.FindExisting(string.Join(" ", words.GetRange(1, k - 1)));
+            if (target == null)
+                continue;
+            MonoBehaviour[] scripts = target.GetComponents<MonoBehaviour>();
+            string method = words[k];
+            bool bFound = false;
+            foreach (MonoBehaviour script in scripts)
+            {
+                MethodInfo info = script.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (info == null)
+                    continue;
+                bFound = true;
+                if (!target.activeInHierarchy)
+                {
+                    Console.WriteLine("not active: " + words[1]);
+                    return;
+                }
+                ParameterInfo[] parameters = info.GetParameters();
+                object arg = null;
+                if (parameters.Length > 0 && k + 1 < words.Count)
+                {
+                    Type type = parameters[0].ParameterType;
+                    arg = type.IsEnum ? Enum.Parse(type, words[k + 1], true) : Convert.ChangeType(words[k + 1], type, System.Globalization.CultureInfo.InvariantCulture);
+                }
+                Engine.Call(script, method, arg);
+            }
+            if (bFound)
+                return;
+        }
+        Console.WriteLine("nothing to tap: " + string.Join(" ", words.GetRange(1, words.Count - 1)));
+    }
+
+    static void Print(GameObject go, int depth)
+    {
+        if (!go.activeInHierarchy)
+            return;
+        string line = new string(' ', depth * 2) + go.name;
+        foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
+        {
+            if (script is UILabel label)
+                line += " \"" + label.text.Replace("\n", "\\n") + "\"";
+            else if (!(script is UIWidget) && !(script is UIRoot))
+                line += " [" + script.GetType().Name + "]";
+        }
+        Console.WriteLine(line);
+        foreach (Transform child in go.transform)
+            Print(child.gameObject, depth + 1);
+    }
+
+    static List<string> Split(string line)
+    {
+        List<string> words = new List<string>();
+        string word = null;
+        bool bQuoted = false;
+        foreach (char c in line.Trim())
+        {
+            if (c == '"')
+            {
+                bQuoted = !bQuoted;
+                word = word ?? string.Empty;
+            }
+            else if (char.IsWhiteSpace(c) && !bQuoted)
+            {
+                if (word != null)
+                    words.Add(word);
+                word = null;
+            }
+            else
+            {
+                word = (word ?? string.Empty) + c;
+            }
+        }
+        if (word != null)
+            words.Add(word);
+        return words;
+    }
+}
