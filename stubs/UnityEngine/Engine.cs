@@ -93,9 +93,16 @@ namespace UnityEngine
             }
         }
 
-        // Drops every object and queue, for a fresh start in the tests.
+        // Drops every object (as destroyed, so that the game's singletons make new ones) and every
+        // queue, for a fresh start in the tests.
         public static void Reset()
         {
+            foreach (GameObject go in AllSceneObjects())
+            {
+                go.mbDestroyed = true;
+                foreach (Component c in go.mComponents)
+                    c.mbDestroyed = true;
+            }
             sRoots.Clear();
             sDestroyQueue.Clear();
             sCoroutines.Clear();
