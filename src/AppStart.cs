@@ -7,6 +7,8 @@ public class AppStart : MonoBehaviour
 {
 	void Start()
 	{
+		// The options saved in PlayerPrefs (loaded by GameManager.Init) apply from the start.
+		GameManager.Instance.SetOptionValue();
 		GameManager.Instance.ApplicationStart();
 	}
 }

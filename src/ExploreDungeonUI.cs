@@ -378,7 +378,7 @@ public class ExploreDungeonUI : MonoBehaviour {
 			// The time-halving ticket only changes the displayed duration here, to half the clear
 			// minutes with integer division (for example 45 becomes 22). Picking another ticket
 			// afterwards does not reset this label.
-			oPercentLabel.text = "탐험시간 : " + GameManager.GetTimeString((int)( mCurExploreDungeonData.miClearMinute / 2 ));
+			oPercentLabel.text = LM.GetDic("탐험 시간") + " : " + GameManager.GetTimeString((int)( mCurExploreDungeonData.miClearMinute / 2 ));
 
 		}
 

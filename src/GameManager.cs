@@ -565,8 +565,8 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 			Application.targetFrameRate = OptionData.FRAMERATE_HIGH;
 		}
 		
-		SoundManager.Instance.mfBGMVolume = mOptionData.mfBGMVolume;
-		SoundManager.Instance.mbBGMMute = mOptionData.mbBGMMute;
+		SoundManager.Instance.ChanageBGMVolume( mOptionData.mfBGMVolume );
+		SoundManager.Instance.SetBGMMute( mOptionData.mbBGMMute );
 		SoundManager.Instance.mfEffectWaveVolume = mOptionData.mfEffectWaveVolume;
 		SoundManager.Instance.mbEffectWaveMute = mOptionData.mbEffectWaveMute;
 	}
@@ -730,7 +730,8 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 		DictionaryData oDictionaryData = mDictionaryTable.Get( KorText );
 		if ( oDictionaryData != null )
 		{
-			return oDictionaryData.maText[(int)meCurLanguageType-1];	
+			// Outside Korea the country's text is the English one, whichever language is chosen.
+			return oDictionaryData.maText[(int)LanguageType.English-1];	
 		}
 		
 		return "[ff0000]none[-]";
@@ -1536,9 +1537,8 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 	
 	public void ShowMsgPopup( MsgPopupType eMsgPopypType, uint iLanguageStringCode, MsgPopupUI.ResultCallback OKCallback = null, MsgPopupUI.ResultCallback CancelCallback = null )
 	{
-		mMsgPopup = (GameObject)Instantiate( Resources.Load<GameObject>( "UI/Prefab/MsgPopup" ) );
-		mMsgPopup.GetComponent<MsgPopupUI>().Show( eMsgPopypType, GetMessageStr(iLanguageStringCode), OKCallback, CancelCallback );
-		PushUIFocus( mMsgPopup );
+		// As the string form: the popup shown before it goes.
+		ShowMsgPopup( eMsgPopypType, GetMessageStr(iLanguageStringCode), OKCallback, CancelCallback );
 	}
 	
 	public void HideMsgPopup()

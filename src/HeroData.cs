@@ -52,6 +52,12 @@ public class HeroData
 		{
 			miaSkillCode[i] = oReceiveRefHero.miaSkillCode[i];
 		}
+
+		// 기본 무기 : a hero not opened yet is shown holding them (Hero.ChangeWeaponSub needs a
+		// weapon in each slot); the hero list puts the user's own equipment over them.
+		miaEquipCode[0] = oReceiveRefHero.miWeapon01Item;
+		miaEquipCode[1] = oReceiveRefHero.miWeapon02Item;
+		miaEquipCode[2] = oReceiveRefHero.miWeapon03Item;
 	}
 
 	/// <summary>

@@ -402,6 +402,8 @@ public class HeroManageUI : MonoBehaviour
 	}
 
 	// 장착 슬롯 6개 ( 무기 3, 갑옷, 목걸이, 반지 ). 누르면 장착 아이템 팝업
+	// The stats shown change with the equipment, so they are shown again too (the equip button
+	// calls only this).
 	public void UpdateEquipItemList()
 	{
 		Hero oHero = GameManager.Instance.mUIHero;
@@ -417,6 +419,8 @@ public class HeroManageUI : MonoBehaviour
 			Transform oSlot = transform.FindChild( string.Format( "EquipItemList/Item{0:00}", i + 1 ) );
 			oSlot.GetComponent<ItemUI>().UpdateData( oCellData );
 		}
+
+		UpdateHeroInfo();
 	}
 
 	////////////////////////////////////////////////////////////////

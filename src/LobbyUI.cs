@@ -3,8 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Lobby screen: the user, the chosen UI hero with its equipped items, the hero cards, and this
-/// week's league ranks, whose rows open the rank hero info.
+/// Lobby screen: the user, the chosen UI hero with its equipped items, the hero cards, and the
+/// league ranks of this or last week; this week's rows open the rank hero info, where a present
+/// can be sent. Back from a battle it shows a new record, and while the server holds last week's
+/// reward, the league reward popup.
 /// </summary>
 public class LobbyUI : MonoBehaviour
 {
@@ -36,7 +38,28 @@ public class LobbyUI : MonoBehaviour
 		UpdateUserInfo();
 		UpdateEquipItemList();
 		UpdateHeroList();
+
+		// 전투에서 이번 주 최고 점수를 넘었으면 내 줄이 그 점수가 되고, 신기록 팝업이 내 줄과 넘어선 줄을 보여준다
+		bool bNewRecord = GameManager.Instance.SetMyLeagueRankScore();
 		UpdateRankList();
+		if ( bNewRecord )
+		{
+			GameManager.Instance.SortLeagueRankList( LeagueWeekType.ThisWeek );
+			GameManager.Instance.ShowNewRecordPopup( GameManager.Instance.GetMyLeagueRank( 0 ), GameManager.Instance.GetMyLeagueRank( 1 ) );
+		}
+
+		// 지난 주 리그 보상이 있으면 : 보상 목록, 지난 주 순위, 그리고 리그 보상 팝업
+		if ( GameManager.Instance.miLeagueRewardCount > 0 )
+		{
+			NetworkInGame.AddSendPacket( PacketType.PT_G_TCP_LEAGUE_REWARD_LIST, null );
+			SendLeagueRankList( LeagueWeekType.LastWeek, EndReceiveLeagueRewardList );
+		}
+	}
+
+	void EndReceiveLeagueRewardList()
+	{
+		UpdateRankList();
+		GameManager.Instance.ShowLeagueRewardPopup();
 	}
 
 	void SetLanguageUI()
@@ -45,6 +68,8 @@ public class LobbyUI : MonoBehaviour
 		oLabel.text = LM.GetDic( "리그" );
 		oLabel = mRankHeroInfoGObj.transform.FindChild( "CloseButton/Text" ).GetComponent<UILabel>();
 		oLabel.text = LM.GetDic( "확인" );
+		oLabel = mRankHeroInfoGObj.transform.FindChild( "PresentButton/Text" ).GetComponent<UILabel>();
+		oLabel.text = LM.GetDic( "유저 선물" );
 	}
 
 	void UpdateUserInfo()
@@ -140,7 +165,8 @@ public class LobbyUI : MonoBehaviour
 			oCellData.Index = i;
 			oCellData.miIndex = i;
 			oCellData.mLeagueRank = oLeagueRankList[i];
-			oCellData.mLoabbyUI = this;
+			// 영웅 정보는 이번 주 순위만 ( GetSelectLeagueRank 가 mLeagueRankList 를 읽는다 )
+			oCellData.mLoabbyUI = ( meRankWeekType == LeagueWeekType.ThisWeek ) ? this : null;
 			oRankItemGObj.GetComponent<RankItemUI>().UpdateData( oCellData );
 		}
 
@@ -183,6 +209,33 @@ public class LobbyUI : MonoBehaviour
 		mRankHeroInfoGObj.transform.FindChild( "HeroNameLabel" ).GetComponent<UILabel>().text = oHeroData.mName;
 		mRankHeroInfoGObj.transform.FindChild( "Icon" ).GetComponent<UITexture>().mainTexture = Resources.Load<Texture>( "UI/Static Sprite/Unit_Photo/" + oHeroData.mPrefabName );
 		mRankHeroInfoGObj.transform.FindChild( "InfoLabel" ).GetComponent<UILabel>().text = oLeagueRank.mHeroInfo;
+	}
+
+	/// <summary>
+	/// A present (a user present box, by mail) to the user of the shown rank hero info: one a day to
+	/// each user, and as many a day as the server value (GameManager.miLeagueUserPresentCount).
+	/// </summary>
+	public void ClickPresentButton()
+	{
+		LeagueRank oLeagueRank = GameManager.Instance.GetSelectLeagueRank();
+		if ( GameManager.Instance.IsSendPresentLeagueUser( oLeagueRank.mNick ) )
+		{
+			return;
+		}
+		if ( GameManager.Instance.miLeagueUserPresentCount <= 0 )
+		{
+			GameManager.Instance.ShowMsgPopup( MsgPopupType.OK, LM.GetDic( "오늘은 더 이상 선물할 수 없습니다." ) );
+			return;
+		}
+
+		NetworkInGame.AddSendPacket( PacketType.PT_G_TCP_LEAGUE_PRESENT, new SendLeaguePresent( GameManager.Instance.miLeagueIndex, GameManager.Instance.miLeagueGroup, oLeagueRank.mNick ) );
+		GameManager.Instance.ShowWaitingPopup( "Waiting...", PacketType.PT_G_TCP_LEAGUE_PRESENT, EndReceiveLeaguePresent );
+	}
+
+	public void EndReceiveLeaguePresent()
+	{
+		GameManager.Instance.AddLeagueUserPresentList( GameManager.Instance.GetSelectLeagueRank() );
+		UpdateRankList();
 	}
 
 	public void ClickBattleButton()
@@ -234,19 +287,19 @@ public class LobbyUI : MonoBehaviour
 
 	public void ClickThisWeekRankButton()
 	{
-		SendLeagueRankList( LeagueWeekType.ThisWeek );
+		SendLeagueRankList( LeagueWeekType.ThisWeek, UpdateRankList );
 	}
 
 	public void ClickLastWeekRankButton()
 	{
-		SendLeagueRankList( LeagueWeekType.LastWeek );
+		SendLeagueRankList( LeagueWeekType.LastWeek, UpdateRankList );
 	}
 
-	void SendLeagueRankList( LeagueWeekType eLeagueWeekType )
+	void SendLeagueRankList( LeagueWeekType eLeagueWeekType, GameManager.WaitingPopupCallback deEndCallback )
 	{
 		meRankWeekType = eLeagueWeekType;
 		NetworkInGame.AddSendPacket( PacketType.PT_G_TCP_LEAGUERANK_LIST, new SendLeagueRankList( GameManager.Instance.miLeagueIndex, GameManager.Instance.miLeagueGroup, (byte)eLeagueWeekType ) );
-		GameManager.Instance.ShowWaitingPopup( "Waiting...", PacketType.PT_G_TCP_LEAGUERANK_LIST, UpdateRankList );
+		GameManager.Instance.ShowWaitingPopup( "Waiting...", PacketType.PT_G_TCP_LEAGUERANK_LIST, deEndCallback );
 	}
 
 	public void ClickRankHeroInfoCloseButton()

@@ -4,7 +4,8 @@ using System;
 /// <summary>
 /// The Login scene: asks the channel server for the game server, registers this device's account
 /// on the first start (its id is kept in PlayerPrefs) or logs in, loads the reference data, the
-/// heroes, the items and the league ranks, then goes to the lobby.
+/// heroes, the items, the explore dungeons, the missions, the mails and the league ranks, then goes
+/// to the lobby.
 /// </summary>
 public class LoginUI : MonoBehaviour
 {
@@ -64,6 +65,7 @@ public class LoginUI : MonoBehaviour
 		NetworkInGame.AddSendPacket( PacketType.PT_G_TCP_ITEM_LIST, null );
 		NetworkInGame.AddSendPacket( PacketType.PT_G_TCP_EXPLOREDUNGEON_LIST, null );
 		NetworkInGame.AddSendPacket( PacketType.PT_G_TCP_MISSION_LIST, null );
+		NetworkInGame.AddSendPacket( PacketType.PT_G_TCP_MAIL_LIST, null );
 		NetworkInGame.AddSendPacket( PacketType.PT_G_TCP_LEAGUERANK_LIST, new SendLeagueRankList( GameManager.Instance.miLeagueIndex, GameManager.Instance.miLeagueGroup, (byte)LeagueWeekType.ThisWeek ) );
 		GameManager.Instance.ShowWaitingPopup( "Waiting...", PacketType.PT_G_TCP_LEAGUERANK_LIST, EndLoadUserData );
 	}

@@ -108,6 +108,8 @@ public class MainRootUI : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
+		// 메인 씬의 배경 음악 ( 전투는 LoadBattleFieldSub 에서 바꾼다 )
+		SoundManager.Instance.PlayBGM( "Lobby" );
 	}
 	
 	// Update is called once per frame

@@ -82,11 +82,13 @@ public class OptionPopupUI : MonoBehaviour
     public void ClickNKoreanButton()
     {
         mOptionData.meLanguageType = LanguageType.Korean;
+        UpdateOption();
     }
 
     public void ClickNEnglishButton()
     {
         mOptionData.meLanguageType = LanguageType.English;
+        UpdateOption();
     }
 
     public void ClickNExploreNotiButton()
@@ -95,6 +97,7 @@ public class OptionPopupUI : MonoBehaviour
             mOptionData.mbExploreNotification = false;
         else
             mOptionData.mbExploreNotification = true;
+        UpdateOption();
     }
 
     public void ClickNNoticeButton()
@@ -108,6 +111,7 @@ public class OptionPopupUI : MonoBehaviour
             mOptionData.mbAutoTarget = false;
         else
             mOptionData.mbAutoTarget = true;
+        UpdateOption();
     }
 
     public void ClickBBossHPButton()
@@ -116,6 +120,7 @@ public class OptionPopupUI : MonoBehaviour
             mOptionData.mbBossHP = false;
         else
             mOptionData.mbBossHP = true;
+        UpdateOption();
     }
 
     public void ClickBComboHistoryButton()
@@ -124,22 +129,26 @@ public class OptionPopupUI : MonoBehaviour
             mOptionData.mbComboHistory = false;
         else
             mOptionData.mbComboHistory = true;
+        UpdateOption();
     }
 
     public void ClickGLowFrameButton()
     {
         mOptionData.meFrameRateType = OptionData.FrameRateType.Low;        
+        UpdateOption();
     }
 
     public void ClickGMiddleFrameButton()
     {
         mOptionData.meFrameRateType = OptionData.FrameRateType.Middle;
+        UpdateOption();
       
     }
 
     public void ClickGHighFrameButton()
     {
         mOptionData.meFrameRateType = OptionData.FrameRateType.High;
+        UpdateOption();
         
     }
 
@@ -166,6 +175,7 @@ public class OptionPopupUI : MonoBehaviour
             mOptionData.mbBGMMute = false;
         else
             mOptionData.mbBGMMute = true;
+        UpdateOption();
 
         ChangeVolume();
     }
@@ -193,6 +203,7 @@ public class OptionPopupUI : MonoBehaviour
             mOptionData.mbEffectWaveMute = false;
         else
             mOptionData.mbEffectWaveMute = true;
+        UpdateOption();
 
         ChangeVolume();
     }

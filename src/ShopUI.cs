@@ -299,6 +299,7 @@ public class ShopUI : MonoBehaviour {
 
 			//갯수 표시
 			oLabel = oIconGObj.transform.FindChild("StatusLabel").GetComponent<UILabel>();
+			oLabel.gameObject.SetActive(true);
 			if(oShopItemData.miItemCount > 1)
 			{
 				oLabel.text = "[ffff00]" + oShopItemData.miItemCount + "[-]";
@@ -659,6 +660,13 @@ public class ShopUI : MonoBehaviour {
 			// later to choose the gold or cubic box sprites.
 			mTreasureBoxData = GameManager.Instance.mTreasureBoxTable.Get (iIndex);
 
+			//인벤토리 부족 검사 ( 값을 치르기 전에 )
+			if(GameManager.Instance.IsInventorFull () == true)
+			{
+				GameManager.Instance.ShowMsgPopup (MsgPopupType.OK, LM.SHOP_CANNOT_BUYSHOPITEM_INVENTORYFULL, null);
+				return;
+			}
+
 			//Gold or Cubic 여부 검사
 			bool BCanBuy = false;
 			if(mTreasureBoxData.miPriceGold > 0)
@@ -691,17 +699,8 @@ public class ShopUI : MonoBehaviour {
 			//구매 가능시 신호를 보내고 결과를 기다림
 			if(BCanBuy == true)
 			{
-				//인벤토리 부족 검사
-				if(GameManager.Instance.IsInventorFull () == false)
-				{
-					NetworkInGame.AddSendPacket (PacketType.PT_G_TCP_TREASURE_BOX_OPEN, new SendTreasureBoxOpen(mTreasureBoxData.miBuyCode, 1));
-					GameManager.Instance.ShowWaitingPopup("Waiting...", PacketType.PT_G_TCP_TREASURE_BOX_OPEN, EndTreasureBoxOpen);
-
-				}
-				else	//인벤토리가 가득차 출력 실패
-				{
-					GameManager.Instance.ShowMsgPopup (MsgPopupType.OK, LM.SHOP_CANNOT_BUYSHOPITEM_INVENTORYFULL, null);
-				}
+				NetworkInGame.AddSendPacket (PacketType.PT_G_TCP_TREASURE_BOX_OPEN, new SendTreasureBoxOpen(mTreasureBoxData.miBuyCode, 1));
+				GameManager.Instance.ShowWaitingPopup("Waiting...", PacketType.PT_G_TCP_TREASURE_BOX_OPEN, EndTreasureBoxOpen);
 			}
 		}
 		else
@@ -711,6 +710,13 @@ public class ShopUI : MonoBehaviour {
 			//buyable을 검사
 			if(mCurShopData.mBaShopItemBuyable[iIndex] == 1)
 			{
+				//inventor 부족 검사 ( 값을 치르기 전에 )
+				if(mCurShopData.meShopType == ShopData.Type.BuyOne && GameManager.Instance.IsInventorFull () == true)
+				{
+					GameManager.Instance.ShowMsgPopup (MsgPopupType.OK, LM.SHOP_CANNOT_BUYSHOPITEM_INVENTORYFULL, null);
+					return;
+				}
+
 				//Gold or Cubic 여부 검사
 				bool BCanBuy = false;
 				if(oShopItem.miPriceGold > 0)
@@ -773,31 +779,23 @@ public class ShopUI : MonoBehaviour {
 					}
 					else if(mCurShopData.meShopType == ShopData.Type.BuyOne)
 					{
-						//inventor 부족 검사
-						if(GameManager.Instance.IsInventorFull () == false)
-						{
-							//1회 구매 가능 상품 상태 갱신
-							mCurShopData.mBaShopItemBuyable[iIndex] = 0;
-							Transform oTransform = mItemListGridGObj.transform.GetChild (iIndex);
-							oTransform.FindChild("SoldOutSprite").gameObject.SetActive (true);
-							
-							//인벤토리에 아이템 추가
-							Item oItem = new Item ();
-							// The stack size comes from the shop item's miItemCount, unlike
-							// treasure box items, which are always added with a count of 1.
-							oItem.SetItemData (mCurShopData.miaItemCode[iIndex], (int)oShopItem.miItemCount);
-							GameManager.Instance.AddInventory (oItem);
-							
-							//퀘스트 초기화
-							GameManager.Instance.ResetMissionChangeValueFlag ();
-							int iMissionValue = GameManager.Instance.GetMissionValue ("SHOPITEM_BUY") + 1;
-							GameManager.Instance.SetMissionValue ("SHOPITEM_BUY", iMissionValue, MissionGroupTable.ValueSetType.GreatEqual);
-							GameManager.Instance.SendMissionValue (null, null);
-						}
-						else	//인벤토리가 가득 차다
-						{
-							GameManager.Instance.ShowMsgPopup (MsgPopupType.OK, LM.SHOP_CANNOT_BUYSHOPITEM_INVENTORYFULL, null);
-						}
+						//1회 구매 가능 상품 상태 갱신
+						mCurShopData.mBaShopItemBuyable[iIndex] = 0;
+						Transform oTransform = mItemListGridGObj.transform.GetChild (iIndex);
+						oTransform.FindChild("SoldOutSprite").gameObject.SetActive (true);
+						
+						//인벤토리에 아이템 추가
+						Item oItem = new Item ();
+						// The stack size comes from the shop item's miItemCount, unlike
+						// treasure box items, which are always added with a count of 1.
+						oItem.SetItemData (mCurShopData.miaItemCode[iIndex], (int)oShopItem.miItemCount);
+						GameManager.Instance.AddInventory (oItem);
+						
+						//퀘스트 초기화
+						GameManager.Instance.ResetMissionChangeValueFlag ();
+						int iMissionValue = GameManager.Instance.GetMissionValue ("SHOPITEM_BUY") + 1;
+						GameManager.Instance.SetMissionValue ("SHOPITEM_BUY", iMissionValue, MissionGroupTable.ValueSetType.GreatEqual);
+						GameManager.Instance.SendMissionValue (null, null);
 					}
 				}
 			}

@@ -42,7 +42,7 @@ public class GameServerTests
 
     // Sends through the client and runs frames until the waiting popup ends: true on the reply,
     // false on an error reply.
-    static bool Send(PacketType ePacketType, object oSendPacket)
+    internal static bool Send(PacketType ePacketType, object oSendPacket)
     {
         int iResult = 0;
         NetworkInGame.AddSendPacket(ePacketType, oSendPacket);

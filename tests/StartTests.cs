@@ -8,12 +8,13 @@ using Xunit;
 [Collection("GameManager")]
 public class StartTests
 {
-    static void StartGame(string sDataPath, int iChannelPort)
+    internal static void StartGame(string sDataPath, int iChannelPort)
     {
         Engine.Reset();
         Application.persistentDataPath = sDataPath;
         Scenes.SetChannelServer("127.0.0.1", iChannelPort);
         Engine.SceneLoader = Scenes.Load;
+        Engine.PrefabLoader = Scenes.LoadPrefab;
         Scenes.Load(Scenes.First);
 
         for (int i = 0; i < 500 && !(MainRootUI.mLobbyUI && MainRootUI.mLobbyUI.activeSelf); i++)

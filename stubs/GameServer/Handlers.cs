@@ -7,9 +7,8 @@ using System.Runtime.InteropServices;
 // reading the request class that the client sends and writing the body that NetworkInGame reads
 // (counts as i16, rows as the Receive* classes marshalled with Packet.StructureToByte). A refused
 // request returns null with msErrorCode set; Server sends it as -id and the 2-byte code.
-// Requests with no client class have these bodies: HERO_REGISTER u32 hero code; LEAGUE_PRESENT the
-// SendLeagueHeroInfo layout (u32 league index, u32 group, str50 nick of the one who gets it);
-// MAIL_GET_ITEM u64 mail index; MISSION_REWARD u32 mission code; LEAGUE_REWARD empty.
+// Requests with no client class have these bodies: HERO_REGISTER u32 hero code; MAIL_GET_ITEM u64
+// mail index; MISSION_REWARD u32 mission code; LEAGUE_REWARD empty.
 public class Handlers
 {
 	// 에러 코드 ( -3006 and -3010 keep the meaning the client gives them )
@@ -129,7 +128,7 @@ public class Handlers
 		case PacketType.PT_G_TCP_ITEM_SELL:				return ItemSell( oAccount, Read<SendItemSell>( BaBody ) );
 		case PacketType.PT_G_TCP_LEAGUE_HERO_INFO:		return LeagueHeroInfo( Read<SendLeagueHeroInfo>( BaBody ) );
 		case PacketType.PT_G_TCP_ITEM_USE:				return ItemUse( oAccount, Read<SendItemUse>( BaBody ) );
-		case PacketType.PT_G_TCP_LEAGUE_PRESENT:		return LeaguePresent( oAccount, Read<SendLeagueHeroInfo>( BaBody ), Now );
+		case PacketType.PT_G_TCP_LEAGUE_PRESENT:		return LeaguePresent( oAccount, Read<SendLeaguePresent>( BaBody ), Now );
 		case PacketType.PT_G_TCP_MAIL_LIST:				return Rows( new List<object>( oAccount.mMailList ) );
 		case PacketType.PT_G_TCP_MAIL_GET_ITEM:			return MailGetItem( oAccount, ReadUInt64( BaBody ) );
 		case PacketType.PT_G_TCP_RANDOM_BOX_OPEN:		return RandomBoxOpen( oAccount, Read<SendRandomBoxOpen>( BaBody ) );
@@ -1190,7 +1189,7 @@ public class Handlers
 	}
 
 	// A present to a league user: a mail holding a user present box.
-	byte[] LeaguePresent( Account oAccount, SendLeagueHeroInfo oSend, DateTime Now )
+	byte[] LeaguePresent( Account oAccount, SendLeaguePresent oSend, DateTime Now )
 	{
 		Account oMember = GetAccountByNick( oSend.mNick );
 		if ( oMember == null )

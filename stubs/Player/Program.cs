@@ -3,10 +3,14 @@
 // runs the frames in real time at the target frame rate, and reads one action a line on standard
 // input, the way a player's taps reach the game:
 //   tap PATH METHOD [ARG]   calls METHOD on the scripts of the object at PATH, as an NGUI button does
+//                           (NAME#N in PATH is the Nth child of that name, e.g. the 2nd of a grid's rows)
 //   key NAME                the key is down for one frame (the phone's back key is Escape)
 //   focus on|off            the app gains or loses focus
 //   wait SECONDS            lets the game run for that long before the next action
-//   screen                  prints the active objects with their label texts (the plain renderer)
+//   screen                  prints the active objects with their label texts (the plain renderer),
+//                           toggle states, bar values, textures {name} and the sounds playing <clip @volume>, then
+//                           the target frame rate, the sounds started, the notifications sent and
+//                           the Google Play achievements unlocked since the last screen
 //   quit
 // Usage: Player CHANNEL_HOST CHANNEL_PORT [DATA_FOLDER]
 using System;
@@ -25,6 +29,7 @@ public static class Program
         Application.persistentDataPath = args.Length > 2 ? args[2] : Path.Combine(Environment.CurrentDirectory, "PlayerData");
         Scenes.SetChannelServer(args.Length > 0 ? args[0] : "127.0.0.1", args.Length > 1 ? int.Parse(args[1]) : 15000);
         Engine.SceneLoader = Scenes.Load;
+        Engine.PrefabLoader = Scenes.LoadPrefab;
         Scenes.Load(Scenes.First);
 
         BlockingCollection<string> lines = new BlockingCollection<string>();
@@ -45,6 +50,9 @@ public static class Program
         {
             if (clock.Elapsed.TotalSeconds >= resumeAt && lines.TryTake(out string command))
                 resumeAt = clock.Elapsed.TotalSeconds + Run(command);
+            // After quit (OnApplicationQuit has run) no frame runs.
+            if (Engine.QuitRequested)
+                break;
             double now = clock.Elapsed.TotalSeconds;
             Engine.Step((float)Math.Min(now - last, 0.25));
             last = now;
@@ -55,6 +63,10 @@ public static class Program
         }
         return 0;
     }
+
+    static int sPlayedShown;
+    static int sNotificationsShown;
+    static int sAchievementsShown;
 
     // Runs one action; returns how long the game runs before the next.
     static double Run(string line)
@@ -80,6 +92,14 @@ public static class Program
                 case "screen":
                     foreach (GameObject root in Engine.Roots())
                         Print(root, 0);
+                    Console.WriteLine("frame rate: " + Application.targetFrameRate);
+                    // The sounds started and the device's local notifications sent since the last screen.
+                    for (; sPlayedShown < AudioSource.Played.Count; sPlayedShown++)
+                        Console.WriteLine("played: " + AudioSource.Played[sPlayedShown]);
+                    for (; sNotificationsShown < WeldatoSolution.Notifications.Count; sNotificationsShown++)
+                        Console.WriteLine("notification: " + WeldatoSolution.Notifications[sNotificationsShown]);
+                    for (; sAchievementsShown < GooglePlayGames.PlayGamesPlatform.Instance.UnlockedAchievements.Count; sAchievementsShown++)
+                        Console.WriteLine("achievement: " + GooglePlayGames.PlayGamesPlatform.Instance.UnlockedAchievements[sAchievementsShown]);
                     break;
                 case "quit":
                     Application.Quit();
@@ -126,6 +146,9 @@ public static class Program
                     Type type = parameters[0].ParameterType;
                     arg = type.IsEnum ? Enum.Parse(type, words[k + 1], true) : Convert.ChangeType(words[k + 1], type, System.Globalization.CultureInfo.InvariantCulture);
                 }
+                // NGUI's button message hands a GameObject parameter the tapped object.
+                else if (parameters.Length > 0 && parameters[0].ParameterType == typeof(GameObject))
+                    arg = target;
                 Engine.Call(script, method, arg);
             }
             if (bFound)
@@ -143,9 +166,20 @@ public static class Program
         {
             if (script is UILabel label)
                 line += " \"" + label.text.Replace("\n", "\\n") + "\"";
+            else if (script is UIToggle toggle)
+                line += " [UIToggle " + (toggle.value ? "on" : "off") + "]";
+            else if (script is UIProgressBar bar)
+                line += " [" + script.GetType().Name + " " + bar.value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + "]";
+            // The picture a texture shows (an item's icon), by its name.
+            else if (script is UITexture texture && texture.mainTexture != null)
+                line += " {" + texture.mainTexture.name + "}";
             else if (!(script is UIWidget) && !(script is UIRoot))
                 line += " [" + script.GetType().Name + "]";
         }
+        // What is playing now, at its volume (the speaker).
+        foreach (AudioSource source in go.GetComponents<AudioSource>())
+            if (source.isPlaying)
+                line += " <" + source.clip.name + " @" + source.volume.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) + (source.loop ? " loop" : "") + ">";
         Console.WriteLine(line);
         foreach (Transform child in go.transform)
             Print(child.gameObject, depth + 1);

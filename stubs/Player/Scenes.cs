@@ -1,5 +1,6 @@
 // Part of the host stand-in: what each scene of the Unity project holds, as root objects with
-// their scripts. The stage scenes ("Stage3" ...) are art only and hold nothing here.
+// their scripts. Of the stage scenes ("Stage3" ...), art otherwise, only the spawn points are here;
+// of the prefabs, only the parts that the game finds by looking through them.
 using UnityEngine;
 
 public static class Scenes
@@ -41,8 +42,40 @@ public static class Scenes
                 Engine.AddSceneObject("UI Root/HUDUI");
                 Engine.AddSceneObject("MainCamera", typeof(Camera), typeof(FollowTarget)).tag = "MainCamera";
                 Engine.AddSceneObject("UI Root/FieldUI", typeof(FieldUI));
+                Engine.AddSceneObject("UI Root/DebugUI", typeof(DebugUI));
                 Engine.AddSceneObject("UI Root", typeof(UIRoot));
                 break;
+            case "Stage3":
+            case "Stage4":
+            case "Stage5":
+                // The spawn points, around the hero's start at the origin: enemies on rings of 8,
+                // the box grids on 4 points.
+                for (int i = 0; i < 32; i++)
+                {
+                    float fAngle = (i % 8) * Mathf.PI / 4f;
+                    float fRadius = 4f + 2f * (i / 8);
+                    Engine.AddSceneObject("EnemyRegen/Point" + i).transform.position = new Vector3(Mathf.Cos(fAngle) * fRadius, 0f, Mathf.Sin(fAngle) * fRadius);
+                }
+                for (int i = 0; i < 4; i++)
+                {
+                    float fAngle = (i + 0.5f) * Mathf.PI / 2f;
+                    Engine.AddSceneObject("BoxRegen/Point" + i).transform.position = new Vector3(Mathf.Cos(fAngle) * 5f, 0f, Mathf.Sin(fAngle) * 5f);
+                }
+                break;
         }
+    }
+
+    // A character prefab holds its script, there from the copy on (GameManager lists the enemies
+    // between a monster's copy and its set-up), and its rig, whose hips bone the hero and the
+    // monsters look for by a name that contains "Pelvis".
+    public static void LoadPrefab(string path, GameObject prefab)
+    {
+        if (path.StartsWith("Character/Prefab/Hero/"))
+            prefab.AddComponent<Hero>();
+        else if (path.StartsWith("Character/Prefab/Monster/"))
+            prefab.AddComponent<Enemy>();
+        else
+            return;
+        prefab.transform.Find("Bip01/Bip01 Pelvis");
     }
 }

@@ -72,7 +72,10 @@ public class UIDragScrollView : MonoBehaviour
 
 public class UIProgressBar : UIWidget
 {
-    public float value;
+    float mValue;
+
+    // As in NGUI, the value stays within 0..1.
+    public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
 }
 
 public class UISlider : UIProgressBar

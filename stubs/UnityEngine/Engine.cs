@@ -16,11 +16,15 @@ namespace UnityEngine
         static List<Coroutine> sCoroutines = new List<Coroutine>();
         static List<Invocation> sInvokes = new List<Invocation>();
         static Dictionary<string, MethodInfo> sMethods = new Dictionary<string, MethodInfo>();
-        static string sLevelToLoad;
-        static bool sbLoadAdditive;
+        // The level loads asked for in this frame, in order (a level and the stages added to it).
+        static List<KeyValuePair<string, bool>> sLevelsToLoad = new List<KeyValuePair<string, bool>>();
 
         // The host builds the named scene's root objects (AddSceneObject) when a level loads.
         public static Action<string> SceneLoader;
+
+        // The host adds to a prefab (Resources path, blank asset) what the game needs there before it
+        // asks for it by name: a character's script and the pelvis bone found among its children.
+        public static Action<string, GameObject> PrefabLoader;
 
         // What the game's code threw; Unity logs it and goes on with the frame.
         public static readonly List<Exception> Exceptions = new List<Exception>();
@@ -41,13 +45,24 @@ namespace UnityEngine
         // The scene's root objects, for the host's plain renderer.
         public static GameObject[] Roots() { return sRoots.ToArray(); }
 
-        // The object at "/Root/Child/..." if it exists; no placeholder is made.
+        // The object at "/Root/Child/..." if it exists; no placeholder is made. "Child#N" is the
+        // Nth (from 1) child of that name, as rows made from one prefab share their name.
         public static GameObject FindExisting(string path)
         {
             string[] parts = path.Trim('/').Split('/');
             GameObject go = sRoots.Find(root => root.name == parts[0]);
             for (int i = 1; go != null && i < parts.Length; i++)
-                go = go.transform.mChildren.Find(t => t.name == parts[i])?.gameObject;
+            {
+                string name = parts[i];
+                int hash = name.LastIndexOf('#');
+                int n;
+                if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n) && n > 0)
+                    name = name.Substring(0, hash);
+                else
+                    n = 1;
+                List<Transform> found = go.transform.mChildren.FindAll(t => t.name == name);
+                go = found.Count >= n ? found[n - 1].gameObject : null;
+            }
             return go;
         }
 
@@ -77,7 +92,7 @@ namespace UnityEngine
                 sDestroyQueue.Remove(entry);
                 DestroyNow(entry.Key);
             }
-            if (sLevelToLoad != null)
+            while (sLevelsToLoad.Count > 0)
                 LoadLevelNow();
             Input.EndFrame();
             Time.frameCount++;
@@ -107,7 +122,7 @@ namespace UnityEngine
             sDestroyQueue.Clear();
             sCoroutines.Clear();
             sInvokes.Clear();
-            sLevelToLoad = null;
+            sLevelsToLoad.Clear();
             Exceptions.Clear();
             QuitRequested = false;
             Time.Reset();
@@ -127,15 +142,15 @@ namespace UnityEngine
 
         internal static void RequestLevel(string name, bool bAdditive)
         {
-            sLevelToLoad = name;
-            sbLoadAdditive = bAdditive;
+            sLevelsToLoad.Add(new KeyValuePair<string, bool>(name, bAdditive));
         }
 
         static void LoadLevelNow()
         {
-            string name = sLevelToLoad;
-            sLevelToLoad = null;
-            if (!sbLoadAdditive)
+            string name = sLevelsToLoad[0].Key;
+            bool bAdditive = sLevelsToLoad[0].Value;
+            sLevelsToLoad.RemoveAt(0);
+            if (!bAdditive)
             {
                 foreach (GameObject root in sRoots.ToArray())
                     if (!root.mbKeepOnLoad)

@@ -81,6 +81,8 @@ namespace UnityEngine
                     AddComponent(required.mRequiredType);
             Component c = (Component)Activator.CreateInstance(componentType);
             c.mGameObject = this;
+            if (c is MonoBehaviour)
+                InitSerializedFields(c);
             mComponents.Add(c);
             Engine.Refresh(this);
             return c;

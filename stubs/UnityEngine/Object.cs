@@ -158,6 +158,29 @@ namespace UnityEngine
             }
         }
 
+        // A new script's serialized arrays and lists of what Unity serializes (numbers, enums,
+        // strings, Unity objects, Unity's structs) are empty, not null, as Unity's serializer makes
+        // them (Hero.mEnemyList).
+        internal static void InitSerializedFields(Component c)
+        {
+            for (Type type = c.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component); type = type.BaseType)
+            {
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (field.IsInitOnly || field.IsNotSerialized || field.GetValue(c) != null)
+                        continue;
+                    if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null)
+                        continue;
+                    Type fieldType = field.FieldType;
+                    bool bList = fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>);
+                    Type element = fieldType.IsArray && fieldType.GetArrayRank() == 1 ? fieldType.GetElementType() : bList ? fieldType.GetGenericArguments()[0] : null;
+                    if (element == null || !(element.IsPrimitive || element.IsEnum || element == typeof(string) || typeof(Object).IsAssignableFrom(element) || (element.IsValueType && element.Namespace == "UnityEngine")))
+                        continue;
+                    field.SetValue(c, fieldType.IsArray ? Array.CreateInstance(element, 0) : Activator.CreateInstance(fieldType));
+                }
+            }
+        }
+
         static object Remap(object value, Dictionary<Object, Object> map)
         {
             if (value is Object o)

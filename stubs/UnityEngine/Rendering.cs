@@ -88,9 +88,11 @@ namespace UnityEngine
         public AudioRolloffMode rolloffMode;
         public bool isPlaying { get; private set; }
 
+        // A clip here is blank (no sound, no length): a looping source plays on, any other is over
+        // as soon as it starts, as a played clip ends in Unity.
         public void Play()
         {
-            isPlaying = clip != null;
+            isPlaying = clip != null && loop;
             if (clip != null)
                 Played.Add(clip.name + " @" + volume.ToString("0.##"));
         }

@@ -36,6 +36,8 @@ namespace UnityEngine
                 asset = GameObject.Placeholder(Path.GetFileName(path), null);
                 ((GameObject)asset).mbAsset = true;
                 Engine.RemoveRoot((GameObject)asset);
+                if (Engine.PrefabLoader != null)
+                    Engine.PrefabLoader(path, (GameObject)asset);
             }
             else if (type == typeof(Texture))
             {
