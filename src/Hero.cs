@@ -3286,7 +3286,8 @@ public partial class Hero : MonoBehaviour
             GameManager.Instance.mfPlayTime += Time.smoothDeltaTime;
 
             //영역에 제한시간이 있는 모드
-            if (mbPlaySkill == false)
+            // The limit stops with the result: a cleared daily dungeon must not time out into a fail.
+            if (mbPlaySkill == false && GameManager.Instance.meFieldResult == GameManager.FieldResult.Playing)
             {
                 GameManager.Instance.mfTimeLimit -= Time.smoothDeltaTime;
             }
