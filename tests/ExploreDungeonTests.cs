@@ -60,7 +60,7 @@ public class ExploreDungeonTests
     {
         for (int i = 0; i < oGame.mExploreDungeonTable.miCount; i++)
         {
-            if (oGame.mExploreDungeonTable.GetByIndex(i).miOpenGold == 0)
+            if (oGame.mExploreDungeonTable.GetByIndex(i).miOpenCubic > 0)
             {
                 return i;
             }

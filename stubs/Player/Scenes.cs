@@ -71,7 +71,11 @@ public static class Scenes
     public static void LoadPrefab(string path, GameObject prefab)
     {
         if (path.StartsWith("Character/Prefab/Hero/"))
+        {
+            // The hero's animator controllers start in their "idle" state.
+            prefab.AddComponent<Animator>().stateName = "idle";
             prefab.AddComponent<Hero>();
+        }
         else if (path.StartsWith("Character/Prefab/Monster/"))
             prefab.AddComponent<Enemy>();
         else
