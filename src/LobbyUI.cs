@@ -245,6 +245,26 @@ public class LobbyUI : MonoBehaviour
 		GameManager.Instance.LoadBattleField( BattleFieldType.Infinity, null, null );
 	}
 
+	// 고른 히어로 카드의 잠긴 히어로를 큐빅으로 연다
+	public void ClickHeroOpenButton()
+	{
+		HeroData oHeroData = GameManager.Instance.mHeroTable.Get( GameManager.Instance.miHeroCode );
+		if ( oHeroData.mbOpen )
+		{
+			return;
+		}
+
+		if ( GameManager.Instance.UseCubic( GameManager.Instance.mServerValue.miHeroOpenCubic ) == false )
+		{
+			GameManager.Instance.ShowMsgPopup( MsgPopupType.OKCancel, LM.INSUFFICIENCY_CUBIC, GameManager.Instance.BuyCubicCallback );
+			return;
+		}
+
+		NetworkInGame.AddSendPacket( PacketType.PT_G_TCP_HERO_REGISTER, new SendHeroRegister( oHeroData.miCode ) );
+		NetworkInGame.AddSendPacket( PacketType.PT_G_TCP_HERO_LIST, null );
+		GameManager.Instance.ShowWaitingPopup( "Waiting...", PacketType.PT_G_TCP_HERO_LIST, Init );
+	}
+
 	public void ClickDailyDungeonButton()
 	{
 		MainRootUI.HideAllShowUI( MainRootUI.UIType.DailyDungeon );

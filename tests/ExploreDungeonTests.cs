@@ -82,8 +82,9 @@ public class ExploreDungeonTests
             StartTests.StartGame(sDataPath, iaPort[0]);
             GameManager oGame = GameManager.Instance;
             Account oAccount = Assert.Single(oServer.mHandlers.mIDDic.Values);
-            // No screen registers a hero yet; the server gives the account the second hero that
-            // ClickHeroSelectButton asks for, and a success ticket.
+            // The cubic goes to the dungeon here, so the server gives the account the second hero
+            // that ClickHeroSelectButton asks for (LobbyUI.ClickHeroOpenButton sells it), and a
+            // success ticket.
             oAccount.mHeroList.Add(new AccountHero { mlHeroIndex = 1000, miCode = 100000020 });
             oAccount.AddItem(ITEMCODE.EXPLORE_SUCCESS25_TICKET, 1);
             int iIndex = CubicDungeonIndex(oGame);

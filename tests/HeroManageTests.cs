@@ -327,7 +327,8 @@ public class HeroManageTests
     }
 
     // A hero card makes its hero the lobby's; one not opened yet shows with its own weapons (the
-    // reference data's) and its items answer that the hero must be opened first.
+    // reference data's), its items answer that the hero must be opened first, and the lobby opens
+    // it for cubic.
     [Fact]
     public void AHeroCardMakesItsHeroTheLobbysAndALockedHeroShowsWithItsWeapons()
     {
@@ -350,7 +351,23 @@ public class HeroManageTests
             Assert.Equal(LM.GetMsg(LM.HEROMANAGE_OPEN_HERO_FIRST), Message());
             Assert.Null(oGame.mItemPopup);
 
+            // Opening it takes the server's price in cubic on both ends; the third hero is past
+            // what is left, and nothing is sent for it.
             MainRootUI.mHeroManageUI.GetComponent<HeroManageUI>().ClickBackButton();
+            int iCubic = oGame.miCubic - oGame.mServerValue.miHeroOpenCubic;
+            MainRootUI.mLobbyUI.GetComponent<LobbyUI>().ClickHeroOpenButton();
+            Replied();
+            Assert.True(oHeroData.mbOpen);
+            Assert.Equal(2, oAccount.mHeroList.Count);
+            Assert.Equal(iCubic, oGame.miCubic);
+            Assert.Equal(iCubic, oAccount.miCubic);
+            oCard = Engine.FindExisting(CARD + "3");
+            oCard.GetComponent<HeroItemEvent>().ClickHeroSelectButton(oCard);
+            MainRootUI.mLobbyUI.GetComponent<LobbyUI>().ClickHeroOpenButton();
+            Assert.Equal(LM.GetMsg(LM.INSUFFICIENCY_CUBIC), Message());
+            Assert.Null(oGame.mWaitingPopup);
+            Assert.Equal(iCubic, oGame.miCubic);
+
             oCard = Engine.FindExisting(CARD + "1");
             oCard.GetComponent<HeroItemEvent>().ClickHeroSelectButton(oCard);
             Assert.Equal(oAccount.mHeroList[0].miCode, oGame.mUIHero.mHeroData.miCode);

@@ -7,8 +7,8 @@ using System.Runtime.InteropServices;
 // reading the request class that the client sends and writing the body that NetworkInGame reads
 // (counts as i16, rows as the Receive* classes marshalled with Packet.StructureToByte). A refused
 // request returns null with msErrorCode set; Server sends it as -id and the 2-byte code.
-// Requests with no client class have these bodies: HERO_REGISTER u32 hero code; MAIL_GET_ITEM u64
-// mail index; MISSION_REWARD u32 mission code; LEAGUE_REWARD empty.
+// Requests with no client class have these bodies: MAIL_GET_ITEM u64 mail index; MISSION_REWARD u32
+// mission code; LEAGUE_REWARD empty.
 public class Handlers
 {
 	// 에러 코드 ( -3006 and -3010 keep the meaning the client gives them )
@@ -29,7 +29,7 @@ public class Handlers
 	const int INVEN_OPEN_COUNT = 5;
 	const int INVEN_MAX_COUNT = 100;
 	const int INVEN_OPEN_CUBIC = 10;
-	const int HERO_OPEN_CUBIC = 100;
+	const int HERO_OPEN_CUBIC = 30;
 	const int EQUIP_ITEM_OVERLAP = 1;
 	const int USE_ITEM_OVERLAP = 99;
 	const int LEAGUE_PRESENT_COUNT = 5;
