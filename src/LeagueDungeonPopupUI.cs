@@ -2,20 +2,10 @@ using UnityEngine;
 
 /// <summary>
 /// This week's league before going into the league (infinity) dungeon: the time left until the
-/// league resets, the player's best score and place. Start goes into the battle the way the
-/// tutorial's LoadBattleField step does: GAMESTART for the reward key, then the field.
+/// league resets, the player's best score and place.
 /// </summary>
 public class LeagueDungeonPopupUI : MonoBehaviour
 {
-	public void ClickStartButton()
-	{
-		GameManager.Instance.HideLeagueDungeonPopup();
-
-		NetworkInGame.AddSendPacket( PacketType.PT_G_TCP_GAMESTART, null );
-		GameManager.Instance.ShowWaitingPopup( "Waiting...", PacketType.PT_G_TCP_GAMESTART, null, null );
-		GameManager.Instance.LoadBattleField( BattleFieldType.Infinity, null, null );
-	}
-
 	public void ClickCloseButton()
 	{
 		GameManager.Instance.HideLeagueDungeonPopup();
@@ -52,9 +42,6 @@ public class LeagueDungeonPopupUI : MonoBehaviour
 
 		oLabel = transform.FindChild( "TitleSprite/TextLabel" ).GetComponent<UILabel>();
 		oLabel.text = LM.GetDic( "리그 던전" );
-
-		oLabel = transform.FindChild( "StartButton/NameLabel" ).GetComponent<UILabel>();
-		oLabel.text = LM.GetDic( "시작" );
 
 		oLabel = transform.FindChild( "CloseButton/NameLabel" ).GetComponent<UILabel>();
 		oLabel.text = LM.GetDic( "닫기" );
