@@ -765,11 +765,6 @@ public class HeroManageUI : MonoBehaviour
 		mItemUpgradeGObj = transform.FindChild( "ItemUpgrade" ).gameObject;
 	}
 
-	// Use this for initialization
-	void Start ()
-	{
-	}
-	
 	// Update is called once per frame
 	void Update ()
 	{

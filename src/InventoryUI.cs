@@ -246,11 +246,6 @@ public class InventoryUI : MonoBehaviour
 		mSellGObj = transform.FindChild( "Sell" ).gameObject;
 	}
 
-	// Use this for initialization
-	void Start ()
-	{
-	}
-	
 	// Update is called once per frame
 	void Update ()
 	{

@@ -111,9 +111,4 @@ public class MainRootUI : MonoBehaviour
 		// 메인 씬의 배경 음악 ( 전투는 LoadBattleFieldSub 에서 바꾼다 )
 		SoundManager.Instance.PlayBGM( "Lobby" );
 	}
-	
-	// Update is called once per frame
-	void Update ()
-	{
-	}
 }
