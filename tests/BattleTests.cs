@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static StartTests;
 
 // The infinity battle field as the player reaches it: the lobby's battle button against the server
 // stand-in on loopback, the Field scene with its stage's spawn points, GameManager's waves, the end at
@@ -37,10 +38,6 @@ public class BattleTests
 		return oGame;
 	}
 
-	static string Label( string sPath )
-	{
-		return GameObject.Find( sPath ).GetComponent<UILabel>().text;
-	}
 
 	// Looks without making the placeholder that Find makes under a scene object.
 	static bool HasChild( Transform Parent, string sName )

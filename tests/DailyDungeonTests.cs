@@ -4,6 +4,7 @@ using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static StartTests;
 
 // The daily dungeon as the player reaches it: the lobby's daily dungeon button against the server
 // stand-in on loopback, DailyDungeonUI's buttons, the battle field with the daily dungeon's waves,
@@ -29,10 +30,6 @@ public class DailyDungeonTests
 		}
 	}
 
-	static string Label( string sPath )
-	{
-		return Engine.FindExisting( sPath ).GetComponent<UILabel>().text;
-	}
 
 	static string Message()
 	{

@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static StartTests;
 
 // Hero management as the player reaches it: the game started against the server stand-in on
 // loopback, a new user (Karta with her claw, dagger and pistol; an armor, a necklace, a ring and 5
@@ -79,10 +80,6 @@ public class HeroManageTests
         return GameManager.Instance.mItemPopup.GetComponent<ItemPopupUI>();
     }
 
-    static string Label(string sPath)
-    {
-        return Engine.FindExisting(sPath).GetComponent<UILabel>().text;
-    }
 
     static string Message()
     {

@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static StartTests;
 
 // The options popup, the sound, the back key with the exit popup, the message popups and the local
 // notifications, as the player reaches them: the game started against the server stand-in on
@@ -64,10 +65,6 @@ public class OptionsTests
         return Engine.FindExisting(POPUP + "/" + sPath + "/Slider").GetComponent<UISlider>().value;
     }
 
-    static string Label(string sPath)
-    {
-        return Engine.FindExisting(sPath).GetComponent<UILabel>().text;
-    }
 
     // SoundManager's BGM source (the one that loops).
     static AudioSource BGM()

@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static StartTests;
 
 // The shop as the player reaches it: the game started against the server stand-in on loopback, a
 // new user (1000 gold, 50 cubic) in the lobby, the shop's rows and buttons, and what the server
@@ -58,10 +59,6 @@ public class ShopTests
         Goods(iRow).GetComponent<ShopItem02UI>().ClickBuyButton();
     }
 
-    static string Label(string sPath)
-    {
-        return Engine.FindExisting(sPath).GetComponent<UILabel>().text;
-    }
 
     static int Count(uint iCode)
     {

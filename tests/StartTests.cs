@@ -26,9 +26,10 @@ public class StartTests
         Assert.True(MainRootUI.mLobbyUI.activeSelf);
     }
 
-    static string Label(string sPath)
+    // The text of the label at the path (from a scene root).
+    internal static string Label(string sPath)
     {
-        return GameObject.Find(sPath).GetComponent<UILabel>().text;
+        return Engine.FindExisting(sPath).GetComponent<UILabel>().text;
     }
 
     [Fact]
