@@ -3693,6 +3693,17 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 			
 			TutorialData oTutorialData = mTutorialTable.Get( iStepFirstIndex + i );
 			
+			// Skipped before the battle field loads: the rows after it need the field, so the step
+			// ends in the lobby, which starts the next step.
+			if ( mTutorialPopupUI.mbSkip && oTutorialData.mValue == "LoadBattleField" )
+			{
+				Destroy( mTutorialPopup );
+				PlayerPrefs.SetInt( "TutorialStep", iStep );
+				yield return null;
+				MainRootUI.HideAllShowUI( MainRootUI.UIType.Lobby );
+				yield break;
+			}
+			
 			if ( oTutorialData.mCommand == "Dialogue" || oTutorialData.mCommand == "UserInput" )
 			{
 				mTutorialPopupUI.Show( oTutorialData );

@@ -54,6 +54,9 @@ public class LobbyUI : MonoBehaviour
 			NetworkInGame.AddSendPacket( PacketType.PT_G_TCP_LEAGUE_REWARD_LIST, null );
 			SendLeagueRankList( LeagueWeekType.LastWeek, EndReceiveLeagueRewardList );
 		}
+
+		// 로비가 열릴 때 유저 레벨에 맞는 튜토리얼 단계를 시작한다
+		GameManager.Instance.PlayTutorial();
 	}
 
 	void EndReceiveLeagueRewardList()
@@ -293,11 +296,6 @@ public class LobbyUI : MonoBehaviour
 	public void ClickOptionButton()
 	{
 		GameManager.Instance.ShowOptionPopup();
-	}
-
-	public void ClickTutorialButton()
-	{
-		GameManager.Instance.PlayTutorial();
 	}
 
 	public void ClickUserInfoButton()

@@ -72,6 +72,7 @@ public class LoginUI : MonoBehaviour
 
 	void EndLoadUserData()
 	{
+		GameManager.Instance.UpdateUserData();
 		GameManager.Instance.LoadUIHero();
 		GameManager.Instance.LoadUIBoss();
 		GameManager.Instance.LoadMain( MainRootUI.UIType.Lobby );

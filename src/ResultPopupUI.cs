@@ -265,7 +265,7 @@ public class ResultPopupUI : MonoBehaviour
 
             GameManager.Instance.AddGold(GameManager.Instance.miFieldGold);
             GameManager.Instance.mUIHero.mHeroData.miExp += GameManager.Instance.miFieldExp;
-            GameManager.Instance.miUserExp += iAddUserExp;
+            GameManager.Instance.AddUserExp(iAddUserExp);
             GameManager.Instance.miScore = GameManager.Instance.miFieldScore;
 
 

@@ -79,8 +79,8 @@ public class BattleTests
 
 	// From the lobby to the field (hero, HUD, the opening waves of the wave table), a boss from the
 	// debug panel killed and its drops walked over, the end at the time limit with the result popup's
-	// figures, the reward on the server, and after OK the lobby with the new gold; a restart shows
-	// the gold and exp that the server kept.
+	// figures, the reward on the server, and after OK the lobby with the new gold and the user level
+	// that the exp reached; a restart shows the gold, exp and level that the server kept.
 	[Fact]
 	public void ABattleEndsAtItsTimeLimitAndItsRewardReachesTheServerAndTheLobby()
 	{
@@ -88,7 +88,8 @@ public class BattleTests
 		{
 			UnityEngine.Random.seed = 9;
 			int iStartGold = oAccount.miGold;
-			int iStartUserExp = oAccount.miExp;
+			// 2 short of level 5: the boss's user exp reaches it.
+			int iStartUserExp = oAccount.miExp = GameManager.Instance.miUserExp = GameManager.Instance.mExpTable.Get( 4 ).miUserExp - 2;
 			GameManager oGame = StartBattle();
 			Hero oHero = oGame.mHero;
 			AccountHero oAccountHero = oAccount.GetHero( oHero.mHeroData.mlHeroIndex );
@@ -147,10 +148,15 @@ public class BattleTests
 			oGame.mResultPopup.GetComponent<ResultPopupUI>().ClickOKButton();
 			Run( 2f, () => MainRootUI.mLobbyUI && MainRootUI.mLobbyUI.activeSelf );
 			Assert.Equal( oAccount.miGold.ToString(), Label( "/UI Root/ResourceUI/Gold/GoldLabel" ) );
+			Assert.Equal( "Lv.5", Label( "/UI Root/LobbyUI/UserInfo/LevelLabel" ) );
 
+			// With tutorial steps 1 and 2 done, the lobby at level 5 starts the daily dungeon's step.
+			PlayerPrefs.SetInt( "TutorialStep", 2 );
 			NetworkManager.Instance.CloseAll();
 			StartTests.StartGame( sDataPath, iChannelPort );
 			Assert.Equal( oAccount.miGold.ToString(), Label( "/UI Root/ResourceUI/Gold/GoldLabel" ) );
+			Assert.Equal( "Lv.5", Label( "/UI Root/LobbyUI/UserInfo/LevelLabel" ) );
+			Assert.True( GameManager.Instance.mTutorialPopup );
 			Assert.Equal( oAccountHero.miExp, GameManager.Instance.mUIHero.mHeroData.miExp );
 			Assert.Equal( oAccount.miExp, GameManager.Instance.miUserExp );
 		} );

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // The tutorial as the player reaches it: the game started against the server stand-in on loopback,
-// the lobby's tutorial button (GameManager.PlayTutorial), TutorialPopupUI's buttons for the
+// the lobby's opening (GameManager.PlayTutorial), TutorialPopupUI's buttons for the
 // dialogue and user-input rows, and the "Function" rows of TutorialCommandCoroutine on their own
 // timers; the step done is kept in PlayerPrefs "TutorialStep".
 [Collection("GameManager")]
@@ -48,9 +48,9 @@ public class TutorialTests
 		Frames( () => !GameManager.Instance.mWaitingPopup );
 	}
 
-	static void ClickTutorialButton()
+	static void OpenLobby()
 	{
-		MainRootUI.mLobbyUI.GetComponent<LobbyUI>().ClickTutorialButton();
+		MainRootUI.HideAllShowUI( MainRootUI.UIType.Lobby );
 	}
 
 	// The text that the popup shows for a dialogue or user-input row.
@@ -105,8 +105,7 @@ public class TutorialTests
 			GameManager oGame = GameManager.Instance;
 			Assert.Equal( 0, PlayerPrefs.GetInt( "TutorialStep", 0 ) );
 
-			// 1: the tutorial field, its buttons pressed for the player, then its waves.
-			ClickTutorialButton();
+			// 1, as the first lobby opens: the tutorial field, its buttons pressed for the player, then its waves.
 			Play( 1, 0, oData =>
 			{
 				if ( oData.mCommand == "UserInput" )
@@ -121,7 +120,6 @@ public class TutorialTests
 			Restart( sDataPath, iPort );
 			oGame = GameManager.Instance;
 			uint iSkillCode = oGame.mUIHero.mHeroData.miaSkillCode[0];
-			ClickTutorialButton();
 			Play( 2, 0, oData =>
 			{
 				if ( oData.mTargetObj == "EnhanceButton" && oData.mfClickX == 0 )
@@ -141,7 +139,7 @@ public class TutorialTests
 			// Step 3 waits for the daily dungeon's level, step 4 for the explore dungeon's.
 			Assert.False( oGame.PlayTutorial() );
 			oGame.miUserLevel = DEF.DAILYDUNGEON_ENTERLEVEL;
-			ClickTutorialButton();
+			OpenLobby();
 			Play( 3, 0, oData =>
 			{
 				if ( oData.mValue.Contains( "\n" ) )
@@ -153,7 +151,7 @@ public class TutorialTests
 
 			oGame.miUserLevel = DEF.EXPLOREDUNGEON_ENTERLEVEL;
 			bool bHeroOpen = oGame.mHeroTable.GetByIndex( 1 ).mbOpen;
-			ClickTutorialButton();
+			OpenLobby();
 			Play( 4, 0, oData =>
 			{
 				if ( oData.mTargetObj == "Anywhere" )
@@ -171,24 +169,28 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void ARestartInAStepStartsItOverAndSkipEndsItKeepingTheStep()
+	public void SkipEndsAStepInTheLobbyKeepingItAndARestartInAStepStartsItOver()
 	{
 		Run( ( sDataPath, iPort ) =>
 		{
+			// Skip on step 1's first row: no field, no popup of step 1 left, the step kept, and
+			// the lobby starts step 2.
 			GameManager oGame = GameManager.Instance;
-			ClickTutorialButton();
-			Play( 1 );
+			TutorialData oStep1 = oGame.mTutorialTable.Get( oGame.mTutorialTable.GetStepFirstIndex( 1 ) );
+			Frames( () => Shown( oStep1 ) == oStep1.mValue );
+			oGame.mTutorialPopupUI.ClickSkipButton();
+			TutorialData oFirst = oGame.mTutorialTable.Get( oGame.mTutorialTable.GetStepFirstIndex( 2 ) );
+			Frames( () => Shown( oFirst ) == oFirst.mValue );
+			Assert.Equal( 1, PlayerPrefs.GetInt( "TutorialStep", 0 ) );
+			Assert.True( MainRootUI.mLobbyUI.activeSelf );
+			Assert.False( oGame.mbBattleField );
+			Assert.Null( Engine.FindExisting( "/UI Root/TutorialPopup(Clone)#2" ) );
 
 			// Quit in the middle of step 2: the kept step is still 1, so step 2 starts over.
-			Restart( sDataPath, iPort );
-			ClickTutorialButton();
-			TutorialData oFirst = GameManager.Instance.mTutorialTable.Get( GameManager.Instance.mTutorialTable.GetStepFirstIndex( 2 ) );
-			Frames( () => Shown( oFirst ) == oFirst.mValue );
-			GameManager.Instance.mTutorialPopupUI.ClickDialogueNextButton();
+			oGame.mTutorialPopupUI.ClickDialogueNextButton();
 			Frames( () => MainRootUI.mHeroManageUI.activeSelf );
 			Restart( sDataPath, iPort );
 			Assert.Equal( 1, PlayerPrefs.GetInt( "TutorialStep", 0 ) );
-			ClickTutorialButton();
 			Frames( () => Shown( oFirst ) == oFirst.mValue );
 
 			// Skip: the step ends and is kept; a restart starts nothing by itself.
