@@ -181,8 +181,10 @@ public class LobbyUI : MonoBehaviour
 		mRankGridGObj.GetComponent<UIGrid>().Reposition();
 		mRankScrollViewGObj.GetComponent<UIScrollView>().ResetPosition();
 
+		// 이번 주 최고 점수 ( 내 줄 )
+		LeagueRank oMyLeagueRank = GameManager.Instance.GetMyLeagueRank( 0 );
 		UILabel oLabel = transform.FindChild( "League/ScoreLabel" ).GetComponent<UILabel>();
-		oLabel.text = GameManager.Instance.miScore.ToString();
+		oLabel.text = ( ( oMyLeagueRank != null ) ? oMyLeagueRank.miScore : 0 ).ToString();
 		oLabel = transform.FindChild( "League/RemainTimeLabel" ).GetComponent<UILabel>();
 		oLabel.text = GameManager.Instance.GetServerLeagueRemainTimeStr();
 	}
@@ -241,11 +243,10 @@ public class LobbyUI : MonoBehaviour
 		UpdateRankList();
 	}
 
+	// 리그 던전 팝업에서 즉시 사용 아이템을 고르고 무한 전투를 시작한다
 	public void ClickBattleButton()
 	{
-		NetworkInGame.AddSendPacket( PacketType.PT_G_TCP_GAMESTART, null );
-		GameManager.Instance.ShowWaitingPopup( "Waiting...", PacketType.PT_G_TCP_GAMESTART );
-		GameManager.Instance.LoadBattleField( BattleFieldType.Infinity, null, null );
+		GameManager.Instance.ShowLeagueDungeonPopup();
 	}
 
 	// 고른 히어로 카드의 잠긴 히어로를 큐빅으로 연다

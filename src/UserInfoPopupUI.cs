@@ -37,8 +37,10 @@ public class UserInfoPopupUI : MonoBehaviour
 		oLabel = transform.FindChild( "CubicLabel" ).GetComponent<UILabel>();
 		oLabel.text = oGameManager.miCubic.ToString();
 
+		// 이번 주 최고 점수 ( 내 줄 )
+		LeagueRank oMyLeagueRank = oGameManager.GetMyLeagueRank( 0 );
 		oLabel = transform.FindChild( "ScoreLabel" ).GetComponent<UILabel>();
-		oLabel.text = LM.GetDic( "최고 점수" ) + " : " + oGameManager.miScore;
+		oLabel.text = LM.GetDic( "최고 점수" ) + " : " + ( ( oMyLeagueRank != null ) ? oMyLeagueRank.miScore : 0 );
 	}
 
 	void Awake()

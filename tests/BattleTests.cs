@@ -29,11 +29,19 @@ public class BattleTests
 		}
 	}
 
-	// The lobby's battle button, up to the end of the start countdown (the opening layout).
-	static GameManager StartBattle()
+	// The lobby's battle button: the league dungeon popup.
+	static LeagueDungeonPopupUI OpenBattlePopup()
+	{
+		MainRootUI.mLobbyUI.GetComponent<LobbyUI>().ClickBattleButton();
+		return GameManager.Instance.mLeagueDungeonPopup.GetComponent<LeagueDungeonPopupUI>();
+	}
+
+	// The popup's start (from the lobby's battle button if no popup is given), up to the end of the
+	// start countdown (the opening layout).
+	static GameManager StartBattle( LeagueDungeonPopupUI oPopupUI = null )
 	{
 		GameManager oGame = GameManager.Instance;
-		MainRootUI.mLobbyUI.GetComponent<LobbyUI>().ClickBattleButton();
+		( oPopupUI ?? OpenBattlePopup() ).ClickStartButton();
 		Run( 10f, () => oGame.mHero && oGame.mfPlayTime > DEF.START_COUNTDOWN && oGame.miWaveIndex == 3 && oGame.miRewardKey != 0 );
 		return oGame;
 	}
@@ -159,6 +167,85 @@ public class BattleTests
 			Assert.True( GameManager.Instance.mTutorialPopup );
 			Assert.Equal( oAccountHero.miExp, GameManager.Instance.mUIHero.mHeroData.miExp );
 			Assert.Equal( oAccount.miExp, GameManager.Instance.miUserExp );
+		} );
+	}
+
+	// The battle popup lists the instant items held and equips those held; the start takes them
+	// from the inventory on both ends; in the battle the magnet triples the hero's item gain range, so
+	// a boss's gold at twice the hero's own range reaches it, and the potion heals the hero once when
+	// its HP falls below 5%.
+	[Fact]
+	public void TheBattlePopupEquipsTheInstantItemsHeldThatTheStartTakesAndTheBattleUses()
+	{
+		Battle( delegate( Server oServer, Account oAccount, string sDataPath, int iChannelPort )
+		{
+			UnityEngine.Random.seed = 9;
+			oAccount.AddItem( ITEMCODE.MAGNET, 1 );
+			oAccount.AddItem( ITEMCODE.HPPOTION, 3 );
+			NetworkManager.Instance.CloseAll();
+			StartTests.StartGame( sDataPath, iChannelPort );
+			GameManager oGame = GameManager.Instance;
+			LeagueDungeonPopupUI oPopupUI = OpenBattlePopup();
+			string sItemList = "/UI Root/" + oGame.mLeagueDungeonPopup.name + "/InstantItem/";
+			oPopupUI.ClickRelayBattleButton();
+			oPopupUI.ClickMagnetButton();
+			oPopupUI.ClickHPPotionButton();
+			oPopupUI.ClickHPPotionButton();
+			Assert.False( Engine.FindExisting( sItemList + "Item03/EquipSprite" ).activeSelf );
+			oPopupUI.ClickHPPotionButton();
+			Assert.Equal( "3", Label( sItemList + "Item03/CountLabel" ) );
+			Assert.False( Engine.FindExisting( sItemList + "Item01/EquipSprite" ).activeSelf );
+			Assert.True( Engine.FindExisting( sItemList + "Item02/EquipSprite" ).activeSelf );
+			Assert.True( Engine.FindExisting( sItemList + "Item03/EquipSprite" ).activeSelf );
+
+			StartBattle( oPopupUI );
+			Assert.Equal( 0, oGame.GetUseItemTotalCount( ITEMCODE.MAGNET ) );
+			Assert.Equal( 2, oGame.GetUseItemTotalCount( ITEMCODE.HPPOTION ) );
+			Assert.Equal( 0, oAccount.GetItemCount( ITEMCODE.MAGNET ) );
+			Assert.Equal( 2, oAccount.GetItemCount( ITEMCODE.HPPOTION ) );
+
+			Hero oHero = oGame.mHero;
+			Assert.Equal( oHero.mHeroData.mfItemGainRange * 3f, oHero.mfItemGainRange );
+			GameObject.Find( "/UI Root/DebugUI" ).GetComponent<DebugUI>().ClickB1Button();
+			Enemy oBoss = Assert.Single( Monsters(), e => e.meGrade == EnemyGrade.Boss );
+			oBoss.PrecentDamage( 100 );
+			Run( 0.2f );
+			oHero.transform.position = oBoss.transform.position + new Vector3( oHero.mHeroData.mfItemGainRange * 2f, 0f, 0f );
+			Run( 3f );
+			Assert.True( oGame.miFieldGold > 0 );
+
+			oHero.DamageDirect( oHero.miHP - 1, 1f );
+			Assert.Equal( oHero.miMaxHP / 2, oHero.miHP );
+			oHero.DamageDirect( oHero.miHP - 1, 1f );
+			Assert.Equal( 1, oHero.miHP );
+		} );
+	}
+
+	// With the relay item and a second opened hero chosen in the popup, the hero's death brings in
+	// the relay hero instead of the result.
+	[Fact]
+	public void TheRelayItemBringsInTheChosenRelayHeroWhenTheHeroDies()
+	{
+		Battle( delegate( Server oServer, Account oAccount, string sDataPath, int iChannelPort )
+		{
+			HeroData oRelayData = GameManager.Instance.mHeroTable.GetByIndex( 1 );
+			ReceiveRefHero oRefHero = oServer.mHandlers.mRefData.mHeroRefDic[oRelayData.miCode];
+			oAccount.mHeroList.Add( new AccountHero { mlHeroIndex = 1000, miCode = oRelayData.miCode, miaEquipCode = new uint[] { oRefHero.miWeapon01Item, oRefHero.miWeapon02Item, oRefHero.miWeapon03Item, 0, 0, 0 } } );
+			oAccount.AddItem( ITEMCODE.RELAY_BATTLE, 1 );
+			NetworkManager.Instance.CloseAll();
+			StartTests.StartGame( sDataPath, iChannelPort );
+			GameManager oGame = GameManager.Instance;
+			LeagueDungeonPopupUI oPopupUI = OpenBattlePopup();
+			oPopupUI.ClickRelayBattleButton();
+			Assert.Equal( oRelayData.mName, Label( "/UI Root/" + oGame.mLeagueDungeonPopup.name + "/RelayHero/NameLabel" ) );
+
+			StartBattle( oPopupUI );
+			Assert.Equal( 0, oAccount.GetItemCount( ITEMCODE.RELAY_BATTLE ) );
+			oGame.mHero.DamageDirect( oGame.mHero.miHP, 1f );
+			Run( 4f, () => oGame.mHero && oGame.mHero.mHeroData.miCode == oRelayData.miCode );
+			Run( 4f );
+			Assert.False( oGame.mResultPopup );
+			Assert.True( oGame.mHero.miHP > 0 );
 		} );
 	}
 

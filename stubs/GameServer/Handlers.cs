@@ -651,7 +651,8 @@ public class Handlers
 		return new byte[0];
 	}
 
-	// Exp potions (item option 1 = 301) on a hero: each gives its option 2 in exp.
+	// Exp potions (item option 1 = 301) on a hero: each gives its option 2 in exp; the instant items
+	// (option 1 = 101) that a battle takes are only used up.
 	byte[] ItemUse( Account oAccount, SendItemUse oSend )
 	{
 		AccountHero oHero = oAccount.GetHero( oSend.mlHeroIndex );
@@ -669,7 +670,7 @@ public class Handlers
 			{
 				return Error( ERROR_UNKNOWN_CODE );
 			}
-			if ( oItemData.miOption1 != 301u )
+			if ( oItemData.miOption1 != 301u && oItemData.miOption1 != 101u )
 			{
 				return Error( ERROR_NOT_NOW );
 			}
