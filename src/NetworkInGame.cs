@@ -1301,8 +1301,6 @@ public class NetworkInGame : MonoBehaviour
 		short sCount = stStream.ReadInt16();
 		iReadSize += 2;
 
-		GameManager.Instance.mLeagueRankList.Clear();
-
 		for(int i = 0; i < sCount; i++)
 		{
 			BaStructData = new byte[iStructSize];

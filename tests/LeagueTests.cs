@@ -134,6 +134,40 @@ public class LeagueTests
         }
     }
 
+    // Last week's reward list leaves this week's ranks, so after the reward a better score still
+    // brings the new record popup.
+    [Fact]
+    public void ThisWeeksRanksStayAfterTheRewardListAndANewBestBringsTheNewRecord()
+    {
+        string sPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Server oServer = new Server();
+        int[] iaPort = oServer.Start("127.0.0.1", 0, 0, 0);
+        try
+        {
+            StartTests.StartGame(sPath, iaPort[0]);
+            PlayBattle(300);
+            NetworkManager.Instance.CloseAll();
+
+            oServer.mHandlers.mLeagueResetTime = DateTime.Now.AddSeconds(-1);
+            StartTests.StartGame(sPath, iaPort[0]);
+            GameManager oGame = GameManager.Instance;
+            StepUntil(() => oGame.mLeagueRewardPopup != null && oGame.mWaitingPopup == null);
+            oGame.mLeagueRewardPopup.GetComponent<LeagueRewardPopupUI>().ClickOKButton();
+            StepUntil(() => oGame.mLeagueRewardPopup == null && oGame.mWaitingPopup == null);
+            Assert.Equal(oGame.mUserNick, Assert.Single(oGame.mLeagueRankList).mNick);
+
+            PlayBattle(100);
+            MainRootUI.HideAllShowUI(MainRootUI.UIType.Lobby);
+            Assert.Equal("100", Label(oGame.mNewRecordPopup.transform, "MyRank/ScoreLabel"));
+        }
+        finally
+        {
+            NetworkManager.Instance.CloseAll();
+            oServer.Stop();
+            Directory.Delete(sPath, true);
+        }
+    }
+
     // A lobby with no server: GameManager's tables, the Main scene's UI Root, the present count of
     // a server value of 5, and a new day.
     static LobbyUI Lobby(out GameManager oGame)
