@@ -159,6 +159,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 	
 	public GameObject mOptionPopup; //OptionPopupUI
 	public GameObject mUserInfoPopup; //UserInfoPopupUI
+	public GameObject mMailPopup; //MailPopupUI
 	public GameObject mPausePopup; //PausePopupUI
 	public GameObject mNoticePopup; //NoticePopupUI
 	public GameObject mMaintainancePopup; //MaintainancePopupUI
@@ -1855,6 +1856,27 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 			PopUIFocus();
 			Destroy( mUserInfoPopup );
 			mUserInfoPopup = null;
+		}
+	}
+	
+	public void ShowMailPopup()
+	{
+		if ( mMailPopup )
+		{
+			Destroy( mMailPopup );
+		}
+		mMailPopup = (GameObject)Instantiate( Resources.Load<GameObject>( "UI/Prefab/MailPopup" ) );
+		mMailPopup.GetComponent<MailPopupUI>().Show();
+		PushUIFocus( mMailPopup );
+	}
+	
+	public void HideMailPopup()
+	{
+		if ( mMailPopup )
+		{
+			PopUIFocus();
+			Destroy( mMailPopup );
+			mMailPopup = null;
 		}
 	}
 	

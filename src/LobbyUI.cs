@@ -305,6 +305,11 @@ public class LobbyUI : MonoBehaviour
 		GameManager.Instance.ShowUserInfoPopup();
 	}
 
+	public void ClickMailButton()
+	{
+		GameManager.Instance.ShowMailPopup();
+	}
+
 	public void ClickThisWeekRankButton()
 	{
 		SendLeagueRankList( LeagueWeekType.ThisWeek, UpdateRankList );

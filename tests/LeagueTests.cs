@@ -134,6 +134,46 @@ public class LeagueTests
         }
     }
 
+    // A present's mail in the lobby's mail popup: taking it puts the box into the inventory and the
+    // mail leaves the list, on the server too.
+    [Fact]
+    public void TakingAMailFromTheMailPopupAddsItsItemAndRemovesTheMail()
+    {
+        string sPathA = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        string sPathB = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Server oServer = new Server();
+        int[] iaPort = oServer.Start("127.0.0.1", 0, 0, 0);
+        try
+        {
+            StartTests.StartGame(sPathA, iaPort[0]);
+            string sNickA = GameManager.Instance.mUserNick;
+            NetworkManager.Instance.CloseAll();
+            StartTests.StartGame(sPathB, iaPort[0]);
+            string sNickB = GameManager.Instance.mUserNick;
+            Assert.True(GameServerTests.Send(PacketType.PT_G_TCP_LEAGUE_PRESENT, new SendLeaguePresent(GameManager.Instance.miLeagueIndex, GameManager.Instance.miLeagueGroup, sNickA)));
+            NetworkManager.Instance.CloseAll();
+
+            StartTests.StartGame(sPathA, iaPort[0]);
+            GameManager oGame = GameManager.Instance;
+            MainRootUI.mLobbyUI.GetComponent<LobbyUI>().ClickMailButton();
+            Transform oRow = oGame.mMailPopup.transform.Find("ScrollView/Grid").GetChild(0);
+            Assert.Equal(sNickB, Label(oRow, "NickLabel"));
+            oRow.GetComponent<MailItemUI>().ClickGetButton();
+            StepUntil(() => oGame.mWaitingPopup == null);
+            Assert.False(oRow.gameObject.activeSelf);
+            Assert.Empty(oGame.mMailList);
+            Assert.Empty(AccountOf(oServer, sNickA).mMailList);
+            Assert.Contains(oGame.mInvenItemList, o => o.miCode == ITEMCODE.USERPRESENT_BOX);
+        }
+        finally
+        {
+            NetworkManager.Instance.CloseAll();
+            oServer.Stop();
+            Directory.Delete(sPathA, true);
+            Directory.Delete(sPathB, true);
+        }
+    }
+
     // Last week's reward list leaves this week's ranks, so after the reward a better score still
     // brings the new record popup.
     [Fact]

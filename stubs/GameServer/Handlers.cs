@@ -7,8 +7,8 @@ using System.Runtime.InteropServices;
 // reading the request class that the client sends and writing the body that NetworkInGame reads
 // (counts as i16, rows as the Receive* classes marshalled with Packet.StructureToByte). A refused
 // request returns null with msErrorCode set; Server sends it as -id and the 2-byte code.
-// Requests with no client class have these bodies: MAIL_GET_ITEM u64 mail index; MISSION_REWARD u32
-// mission code; LEAGUE_REWARD empty.
+// Requests with no client class have these bodies: MISSION_REWARD u32 mission code; LEAGUE_REWARD
+// empty.
 public class Handlers
 {
 	// 에러 코드 ( -3006 and -3010 keep the meaning the client gives them )
