@@ -59,9 +59,10 @@ public class LobbyUI : MonoBehaviour
 		GameManager.Instance.PlayTutorial();
 	}
 
+	// 보상 팝업은 지난 주 내 순위를 보이고, 로비는 이번 주 순위를 그대로 보인다
 	void EndReceiveLeagueRewardList()
 	{
-		UpdateRankList();
+		meRankWeekType = LeagueWeekType.ThisWeek;
 		GameManager.Instance.ShowLeagueRewardPopup();
 	}
 

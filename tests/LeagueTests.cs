@@ -113,9 +113,9 @@ public class LeagueTests
             Assert.Equal(iCubic + 50, oGame.miCubic);
             Assert.Equal(oAccountA.miCubic, oGame.miCubic);
             Assert.Empty(oAccountA.mLeagueRewardList);
+            // The lobby still lists this week's ranks, whose scores start again from 0.
             oGrid = MainRootUI.mLobbyUI.transform.Find("League/ScrollView/Grid");
-            Assert.Equal(new[] { "1", "2" }, new[] { Label(oGrid.GetChild(0), "RankLabel"), Label(oGrid.GetChild(1), "RankLabel") });
-            Assert.Equal(sNickB, Label(oGrid.GetChild(1), "NickLabel"));
+            Assert.Equal(new[] { "0", "0" }, new[] { Label(oGrid.GetChild(0), "ScoreLabel"), Label(oGrid.GetChild(1), "ScoreLabel") });
             Assert.Equal(1, oGame.GetMissionValue("GOLD_BUY"));
             NetworkManager.Instance.CloseAll();
 
