@@ -371,4 +371,36 @@ public class HeroManageTests
             Assert.Equal(oGame.mUIHero.mHeroData.mName, Label("/UI Root/LobbyUI/UserInfo/HeroNameLabel"));
         });
     }
+
+    // An opened hero holds its three weapons (the reference data's), as a new account's first hero
+    // does: its card makes it the lobby's with them, also after a restart.
+    [Fact]
+    public void AnOpenedHeroHoldsItsWeaponsAlsoAfterARestart()
+    {
+        Run((oAccount, iPort, sDataPath) =>
+        {
+            GameManager oGame = GameManager.Instance;
+            const string CARD = "/UI Root/LobbyUI/HeroList/ScrollView/Grid/HeroItem(Clone)#2";
+            GameObject oCard = Engine.FindExisting(CARD);
+            oCard.GetComponent<HeroItemEvent>().ClickHeroSelectButton(oCard);
+            MainRootUI.mLobbyUI.GetComponent<LobbyUI>().ClickHeroOpenButton();
+            Replied();
+            AccountHero oHero = oAccount.mHeroList[1];
+
+            for (int i = 0; i < 2; i++)
+            {
+                if (i == 1)
+                    Start(iPort, sDataPath);
+                oCard = Engine.FindExisting(CARD);
+                oCard.GetComponent<HeroItemEvent>().ClickHeroSelectButton(oCard);
+                Frames(() => true);
+                Assert.Equal(oHero.miCode, oGame.mUIHero.mHeroData.miCode);
+                for (int iWeapon = 0; iWeapon < 3; iWeapon++)
+                {
+                    Assert.NotEqual(0u, oHero.miaEquipCode[iWeapon]);
+                    Assert.Equal(oHero.miaEquipCode[iWeapon], oGame.mUIHero.mEquipItemList[iWeapon].miCode);
+                }
+            }
+        });
+    }
 }

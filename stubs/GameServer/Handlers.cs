@@ -184,13 +184,9 @@ public class Handlers
 		{
 			iHeroCode = mRefData.mHeroTable.GetByIndex( 0 ).miCode;
 		}
-		ReceiveRefHero oRefHero;
-		if ( mRefData.mHeroRefDic.TryGetValue( iHeroCode, out oRefHero ) )
+		if ( mRefData.mHeroRefDic.ContainsKey( iHeroCode ) )
 		{
-			AccountHero oHero = AddHero( oAccount, iHeroCode );
-			oHero.miaEquipCode[0] = oRefHero.miWeapon01Item;
-			oHero.miaEquipCode[1] = oRefHero.miWeapon02Item;
-			oHero.miaEquipCode[2] = oRefHero.miWeapon03Item;
+			AddHero( oAccount, iHeroCode );
 		}
 
 		oAccount.AddItem( mRefData.GetFirstItem( ItemType.Armor ), 1 );
@@ -1372,11 +1368,19 @@ public class Handlers
 		}
 	}
 
+	// The hero holds its weapons (the REFDATA weapon items).
 	AccountHero AddHero( Account oAccount, uint iHeroCode )
 	{
 		AccountHero oHero = new AccountHero();
 		oHero.mlHeroIndex = mlNextHeroIndex++;
 		oHero.miCode = iHeroCode;
+		ReceiveRefHero oRefHero;
+		if ( mRefData.mHeroRefDic.TryGetValue( iHeroCode, out oRefHero ) )
+		{
+			oHero.miaEquipCode[0] = oRefHero.miWeapon01Item;
+			oHero.miaEquipCode[1] = oRefHero.miWeapon02Item;
+			oHero.miaEquipCode[2] = oRefHero.miWeapon03Item;
+		}
 		oAccount.mHeroList.Add( oHero );
 		return oHero;
 	}
