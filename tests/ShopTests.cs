@@ -242,4 +242,32 @@ public class ShopTests
             Assert.False(PlayerPrefs.HasKey("InAppParam1"));
         });
     }
+
+    // The pay check answers not paid for an order that the store was not paid for: a made-up order
+    // id and receipt in the saved data, sent again when the shop opens, give no cubic. An order
+    // that the store was paid for (the test's own calls) gives the goods' cubic.
+    [Fact]
+    public void ThePayCheckRefusesAnOrderThatTheStoreWasNotPaidFor()
+    {
+        Run((oServer, iaPort, sDataPath) =>
+        {
+            Account oAccount = Start(oServer, iaPort, sDataPath);
+            PlayerPrefs.SetString("InAppParam1", "GPA.1234-5678-9012-34567");
+            PlayerPrefs.SetString("InAppParam2", "{\"orderId\":\"GPA.1234-5678-9012-34567\"}");
+            PlayerPrefs.SetInt("InAppItemID", 1000000104);
+            OpenShop(1);
+            Replied();
+            Assert.False(PlayerPrefs.HasKey("InAppParam1"));
+            Assert.Equal(50, GameManager.Instance.miCubic);
+            Assert.Equal(50, oAccount.miCubic);
+
+            oServer.mHandlers.AnswerOrderPaid("GPA.0001");
+            Billing.AnswerNextPurchasePaid("GPA.0001", "receipt", "signature");
+            Buy(1);
+            Replied();
+            Replied();
+            Assert.Equal(60, GameManager.Instance.miCubic);
+            Assert.Equal(60, oAccount.miCubic);
+        });
+    }
 }

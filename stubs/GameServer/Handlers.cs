@@ -63,6 +63,7 @@ public class Handlers
 	private ulong mlNextHeroIndex = 1;
 	private ulong mlNextMailIndex = 1;
 	private System.Random mRandom = new System.Random();
+	private HashSet<string> mStorePaidOrderSet = new HashSet<string>();	// the orders the store was paid for
 
 	public Handlers( RefData oRefData )
 	{
@@ -1284,8 +1285,14 @@ public class Handlers
 		return Packet.StructureToByte( oReply );
 	}
 
-	// Paid (InApp.CHECK_PAY_OK, the goods' cubic given) only for a cash item with an order id and a
-	// receipt, once per order; otherwise not paid (miRet 0).
+	// For tests only: the store has been paid for this order (as Billing.AnswerNextPurchasePaid).
+	public void AnswerOrderPaid( string sOrderID )
+	{
+		mStorePaidOrderSet.Add( sOrderID );
+	}
+
+	// Paid (InApp.CHECK_PAY_OK, the goods' cubic given) only for a cash item with an order that the
+	// store was paid for and a receipt, once per order; otherwise not paid (miRet 0).
 	byte[] GetCheckInfo( SendGetCheckInfo oSend )
 	{
 		Account oAccount;
@@ -1295,7 +1302,7 @@ public class Handlers
 		}
 
 		ReceiveGetCheckInfo oReply = new ReceiveGetCheckInfo();
-		if ( IsCashShopItem( oSend.miShopItemCode ) && !string.IsNullOrEmpty( oSend.mOrderID ) && !string.IsNullOrEmpty( oSend.mReceipt ) && !oAccount.mPaidOrderSet.Contains( oSend.mOrderID ) )
+		if ( IsCashShopItem( oSend.miShopItemCode ) && mStorePaidOrderSet.Contains( oSend.mOrderID ) && !string.IsNullOrEmpty( oSend.mReceipt ) && !oAccount.mPaidOrderSet.Contains( oSend.mOrderID ) )
 		{
 			int iCubic = (int)mRefData.mShopItemTable.Get( oSend.miShopItemCode ).miCubic;
 			oAccount.mPaidOrderSet.Add( oSend.mOrderID );
