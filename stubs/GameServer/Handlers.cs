@@ -63,6 +63,7 @@ public class Handlers
 	private ulong mlNextHeroIndex = 1;
 	private ulong mlNextMailIndex = 1;
 	private System.Random mRandom = new System.Random();
+	private HashSet<string> mStorePaidOrderSet = new HashSet<string>();	// the orders the store was paid for
 
 	public Handlers( RefData oRefData )
 	{
@@ -184,13 +185,9 @@ public class Handlers
 		{
 			iHeroCode = mRefData.mHeroTable.GetByIndex( 0 ).miCode;
 		}
-		ReceiveRefHero oRefHero;
-		if ( mRefData.mHeroRefDic.TryGetValue( iHeroCode, out oRefHero ) )
+		if ( mRefData.mHeroRefDic.ContainsKey( iHeroCode ) )
 		{
-			AccountHero oHero = AddHero( oAccount, iHeroCode );
-			oHero.miaEquipCode[0] = oRefHero.miWeapon01Item;
-			oHero.miaEquipCode[1] = oRefHero.miWeapon02Item;
-			oHero.miaEquipCode[2] = oRefHero.miWeapon03Item;
+			AddHero( oAccount, iHeroCode );
 		}
 
 		oAccount.AddItem( mRefData.GetFirstItem( ItemType.Armor ), 1 );
@@ -1289,8 +1286,14 @@ public class Handlers
 		return Packet.StructureToByte( oReply );
 	}
 
-	// Paid (InApp.CHECK_PAY_OK, the goods' cubic given) only for a cash item with an order id and a
-	// receipt, once per order; otherwise not paid (miRet 0).
+	// For tests only: the store has been paid for this order (as Billing.AnswerNextPurchasePaid).
+	public void AnswerOrderPaid( string sOrderID )
+	{
+		mStorePaidOrderSet.Add( sOrderID );
+	}
+
+	// Paid (InApp.CHECK_PAY_OK, the goods' cubic given) only for a cash item with an order that the
+	// store was paid for and a receipt, once per order; otherwise not paid (miRet 0).
 	byte[] GetCheckInfo( SendGetCheckInfo oSend )
 	{
 		Account oAccount;
@@ -1300,7 +1303,7 @@ public class Handlers
 		}
 
 		ReceiveGetCheckInfo oReply = new ReceiveGetCheckInfo();
-		if ( IsCashShopItem( oSend.miShopItemCode ) && !string.IsNullOrEmpty( oSend.mOrderID ) && !string.IsNullOrEmpty( oSend.mReceipt ) && !oAccount.mPaidOrderSet.Contains( oSend.mOrderID ) )
+		if ( IsCashShopItem( oSend.miShopItemCode ) && mStorePaidOrderSet.Contains( oSend.mOrderID ) && !string.IsNullOrEmpty( oSend.mReceipt ) && !oAccount.mPaidOrderSet.Contains( oSend.mOrderID ) )
 		{
 			int iCubic = (int)mRefData.mShopItemTable.Get( oSend.miShopItemCode ).miCubic;
 			oAccount.mPaidOrderSet.Add( oSend.mOrderID );
@@ -1373,11 +1376,19 @@ public class Handlers
 		}
 	}
 
+	// The hero holds its weapons (the REFDATA weapon items).
 	AccountHero AddHero( Account oAccount, uint iHeroCode )
 	{
 		AccountHero oHero = new AccountHero();
 		oHero.mlHeroIndex = mlNextHeroIndex++;
 		oHero.miCode = iHeroCode;
+		ReceiveRefHero oRefHero;
+		if ( mRefData.mHeroRefDic.TryGetValue( iHeroCode, out oRefHero ) )
+		{
+			oHero.miaEquipCode[0] = oRefHero.miWeapon01Item;
+			oHero.miaEquipCode[1] = oRefHero.miWeapon02Item;
+			oHero.miaEquipCode[2] = oRefHero.miWeapon03Item;
+		}
 		oAccount.mHeroList.Add( oHero );
 		return oHero;
 	}
