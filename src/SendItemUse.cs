@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 /// <summary>
 /// Exp potions used on one hero (UseExpPotionPopupUI), or the instant items that a battle takes
 /// (LeagueDungeonPopupUI). 26 bytes: hero index u64, then the three
-/// potion codes u32[3] @8 and their counts u16[3] @20, matched by index; a zero count is unused.
+/// item codes u32[3] @8 and their counts u16[3] @20, matched by index; a zero count is unused.
 /// </summary>
 [StructLayout(LayoutKind.Sequential, Pack = 1, CharSet = CharSet.Unicode)]
 public class SendItemUse
