@@ -45,13 +45,13 @@ namespace UnityEngine
         // The scene's root objects, for the host's plain renderer.
         public static GameObject[] Roots() { return sRoots.ToArray(); }
 
-        // The object at "/Root/Child/..." if it exists; no placeholder is made. "Child#N" is the
-        // Nth (from 1) child of that name, as rows made from one prefab share their name.
+        // The object at "/Root/Child/..." if it exists; no placeholder is made. "Name#N" is the
+        // Nth (from 1) root or child of that name, as objects made from one prefab share their name.
         public static GameObject FindExisting(string path)
         {
             string[] parts = path.Trim('/').Split('/');
-            GameObject go = sRoots.Find(root => root.name == parts[0]);
-            for (int i = 1; go != null && i < parts.Length; i++)
+            GameObject go = null;
+            for (int i = 0; (go != null || i == 0) && i < parts.Length; i++)
             {
                 string name = parts[i];
                 int hash = name.LastIndexOf('#');
@@ -60,8 +60,8 @@ namespace UnityEngine
                     name = name.Substring(0, hash);
                 else
                     n = 1;
-                List<Transform> found = go.transform.mChildren.FindAll(t => t.name == name);
-                go = found.Count >= n ? found[n - 1].gameObject : null;
+                List<GameObject> found = i == 0 ? sRoots.FindAll(root => root.name == name) : go.transform.mChildren.FindAll(t => t.name == name).ConvertAll(t => t.gameObject);
+                go = found.Count >= n ? found[n - 1] : null;
             }
             return go;
         }
