@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 
 // 미리 정의된 몹 데이터
@@ -32,10 +33,10 @@ public class BossTable : TextParse
 		oBossData.mEngName			= (string)StringList.Dequeue();
 		oBossData.mPrefabName		= (string)StringList.Dequeue();
 		oBossData.meATKType			= (MonsterData.AttackType)Convert.ToInt32(StringList.Dequeue());
-		oBossData.mfATKRange		= (float)Convert.ToDouble(StringList.Dequeue());
-		oBossData.mfATKInterval		= (float)Convert.ToDouble(StringList.Dequeue());
-		oBossData.mfATKSpeed		= (float)Convert.ToDouble(StringList.Dequeue());
-		oBossData.mfMoveSpeed		= (float)Convert.ToDouble(StringList.Dequeue());
+		oBossData.mfATKRange		= (float)Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);
+		oBossData.mfATKInterval		= (float)Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);
+		oBossData.mfATKSpeed		= (float)Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);
+		oBossData.mfMoveSpeed		= (float)Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);
 		oBossData.meActionType		= (MonsterData.ActionType)Convert.ToInt32(StringList.Dequeue());
 		oBossData.meWeaponType		= (ItemType)Convert.ToInt32(StringList.Dequeue());
 		oBossData.miExpRate			= Convert.ToInt32(StringList.Dequeue());

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 
 // 미리 정의된 콤보 스텝 데이터
@@ -103,8 +104,8 @@ public class ComboTable : TextParse
             oComboData.maComboStepData[ComboData.MAXCOMBO_COUNT - 1].mbFinalStep = true;
 
             oComboData.meFinalEfect			= (ComboData.FinalEffect)Convert.ToInt32(StringList.Dequeue());
-			oComboData.mfValue01			= (float)Convert.ToDouble(StringList.Dequeue());
-			oComboData.mfValue02			= (float)Convert.ToDouble(StringList.Dequeue());
+			oComboData.mfValue01			= (float)Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);
+			oComboData.mfValue02			= (float)Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);
 
 			// 중복되는 코드가 있으면 건너뛴다
 			if (mComboDataDic.ContainsKey(oComboData.miCode))

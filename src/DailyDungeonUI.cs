@@ -153,7 +153,7 @@ public class DailyDungeonUI : MonoBehaviour
 		// The boss model stays shown until ClickBackButton hides it.
 		GameManager.Instance.mUIBossGObj.SetActive (true);
 		// 난이도 Easy 부터 시작한다.
-		if(mCurDailyDungeonData == null)
+		if(mCurDailyDungeonData == null || mCurDailyDungeonData.miDay != GameManager.Instance.miDay)
 		{
 			ClickDiff01Button();
 		}

@@ -344,9 +344,7 @@ public class Enemy : MonoBehaviour
         miDEF = mMonsterData.miDEF;
         miCritical = mMonsterData.miCritical;
         miCDamage = mMonsterData.miCDamage;
-        // The wave move-speed rate is applied here and again at the end, so it is applied twice
-        // overall.
-        mfMoveSpeed = mMonsterData.mfMoveSpeed * GameManager.Instance.mCurWaveData.miMoveSpeedRate / 100.0f;
+        mfMoveSpeed = mMonsterData.mfMoveSpeed;
 
         // 엘리트는 일반몬스터보다 2배 강하다
         if (meGrade == EnemyGrade.Elite)
@@ -991,7 +989,8 @@ public class Enemy : MonoBehaviour
                 RigidbodyData oRigidbodyData = mRigidbodyDataList[i];
                 oRigidbody.velocity = oRigidbodyData.mVelocity;
                 oRigidbody.angularVelocity = oRigidbodyData.mAngularVelocity;
-                oRigidbody.isKinematic = false;
+                // A ragdolled monster's root stays kinematic, as SetPhysicsMode left it.
+                oRigidbody.isKinematic = oRigidbody == mRigidbody && mMonsterData.meType != MonsterData.Type.MapObject;
             }
         }
     }
@@ -1050,7 +1049,7 @@ public class Enemy : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides the shadow instead of destroying it.
+    /// Destroys the cast gauge, the damage area, the HP gauge and the shadow.
     /// </summary>
     private void OnDestroy()
     {
@@ -1068,7 +1067,7 @@ public class Enemy : MonoBehaviour
         }
         if (mShadowGObj)
         {
-            mShadowGObj.SetActive(false);
+            DestroyObject(mShadowGObj);
         }
     }
 
@@ -1251,11 +1250,11 @@ public class Enemy : MonoBehaviour
         }
     }
 
-    // 몬스터 스킬 시전 체크
+    // 몬스터 스킬 시전 체크: iPreSkillIndex is the skill that just ended, or -1 from Update.
     public void CheckFireSkill(int iPreSkillIndex)
     {
         // 디버깅 모드에서는 자동 스킬 시전을 하지 않는다
-        if (GameManager.Instance.mbDebug && iPreSkillIndex == 0)
+        if (GameManager.Instance.mbDebug && iPreSkillIndex == -1)
         {
             return;
         }
@@ -1283,10 +1282,6 @@ public class Enemy : MonoBehaviour
         for (int i = 0; i < mMonsterData.maEnemySkillData.Length; i++)
         {
             EnemySkillData oEnemySkillData = mMonsterData.maEnemySkillData[i];
-            if (mfaSkillCoolTime[i] > 0)
-            {
-                mfaSkillCoolTime[i] -= Time.smoothDeltaTime;
-            }
             if (oEnemySkillData != null)
             {
                 if (mfaSkillCoolTime[i] <= 0)
@@ -1626,7 +1621,7 @@ public class Enemy : MonoBehaviour
                     DirVector.y = 0;
                     mLookRotation = Quaternion.LookRotation(DirVector);
                     transform.rotation = mLookRotation;
-                    CheckFireSkill(0);
+                    CheckFireSkill(-1);
                 }
                 // Reset every frame so weapons stay fixed on the hand bones whatever the animation
                 // does.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 
 /// <summary>
@@ -95,12 +96,12 @@ public class EnemySkillTable : TextParse
 			oNewEnemySkillData.miCode = System.Convert.ToUInt32(StringList.Dequeue());	
 			oNewEnemySkillData.miSkillATKRate = System.Convert.ToInt32(StringList.Dequeue());		
 			oNewEnemySkillData.meSkillTarget = (EnemySkillData.SkillTarget)System.Convert.ToInt32(StringList.Dequeue());		
-			oNewEnemySkillData.mfSKillRange = (float)System.Convert.ToDouble(StringList.Dequeue());		
+			oNewEnemySkillData.mfSKillRange = (float)System.Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);		
 			oNewEnemySkillData.meSkillRangeType = (EnemySkillData.SkillRangeType)System.Convert.ToInt32(StringList.Dequeue());		
-			oNewEnemySkillData.mfRangeValue1 = (float)System.Convert.ToDouble(StringList.Dequeue());		
-			oNewEnemySkillData.mfRangeValue2 = (float)System.Convert.ToDouble(StringList.Dequeue());		
-			oNewEnemySkillData.mfRangeValue3 = (float)System.Convert.ToDouble(StringList.Dequeue());		
-			oNewEnemySkillData.mfRangeValue4 = (float)System.Convert.ToDouble(StringList.Dequeue());		
+			oNewEnemySkillData.mfRangeValue1 = (float)System.Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);		
+			oNewEnemySkillData.mfRangeValue2 = (float)System.Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);		
+			oNewEnemySkillData.mfRangeValue3 = (float)System.Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);		
+			oNewEnemySkillData.mfRangeValue4 = (float)System.Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);		
 			oNewEnemySkillData.miThrowPrefabIndex = System.Convert.ToInt32(StringList.Dequeue());		
 
 			// A condition column holds two values packed into one number. The fire type is value /
@@ -117,10 +118,10 @@ public class EnemySkillTable : TextParse
 			oNewEnemySkillData.maSkillCondition[1].miValue = iSkillCondition % 100;		
 
 			oNewEnemySkillData.meSkillEffect = (EnemySkillData.SkillEffect)System.Convert.ToInt32(StringList.Dequeue());		
-			oNewEnemySkillData.mfEffectValue1 = (float)System.Convert.ToDouble(StringList.Dequeue());		
-			oNewEnemySkillData.mfEffectValue2 = (float)System.Convert.ToDouble(StringList.Dequeue());		
-			oNewEnemySkillData.mfCastTime = (float)System.Convert.ToDouble(StringList.Dequeue());		
-			oNewEnemySkillData.mfCoolTime = (float)System.Convert.ToDouble(StringList.Dequeue());
+			oNewEnemySkillData.mfEffectValue1 = (float)System.Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);		
+			oNewEnemySkillData.mfEffectValue2 = (float)System.Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);		
+			oNewEnemySkillData.mfCastTime = (float)System.Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);		
+			oNewEnemySkillData.mfCoolTime = (float)System.Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);
 
 			// When codes repeat, the first row is kept. Later rows are still parsed in full, so a
 			// bad value in them still throws.

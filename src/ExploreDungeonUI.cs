@@ -494,7 +494,7 @@ public class ExploreDungeonUI : MonoBehaviour {
 			string sMissionName = "EXPDUN" + (miCurExploreDungeonIndex + 1) + "_SUCCESS";
 			iMissionValue = GameManager.Instance.GetMissionValue(sMissionName);
 			iMissionValue++;
-			GameManager.Instance.SetMissionValue(sMissionName, 1, MissionGroupTable.ValueSetType.GreatEqual);
+			GameManager.Instance.SetMissionValue(sMissionName, iMissionValue, MissionGroupTable.ValueSetType.GreatEqual);
 			GameManager.Instance.SendMissionValue(null, null);
 		}
 		else {

@@ -1529,6 +1529,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 	{
 		if ( mMsgPopup )
 		{
+			PopUIFocus();
 			Destroy( mMsgPopup );
 		}
 		mMsgPopup = (GameObject)Instantiate( Resources.Load<GameObject>( "UI/Prefab/MsgPopup" ) );
@@ -3819,7 +3820,8 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 				WeldatoSolution.SendLocalNotification( iCount++, GameManager.SevenDay, LM.GetMsg( LM.DAY7_MSG ) );
 			}
 			
-			for ( int i = 0; i < Instance.mExploreDungeonTable.miCount; i++ )
+			// The explore ones too go out only when focus is lost.
+			for ( int i = 0; !bFocus && i < Instance.mExploreDungeonTable.miCount; i++ )
 			{
 				ExploreDungeonData Data = Instance.mExploreDungeonTable.GetByIndex(i);
 				if ( Data != null )

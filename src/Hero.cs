@@ -1845,7 +1845,7 @@ public partial class Hero : MonoBehaviour
             {
                 // Moves off the pelvis so the two held bodies differ; the pelvis is already held
                 // by Update.
-                iIndex++;
+                iIndex = (iIndex + 1) % Rigidbodies.Length;
             }
             miRBIndexList[i] = iIndex;
         }
@@ -2899,6 +2899,7 @@ public partial class Hero : MonoBehaviour
             mRigidbody.isKinematic = false;
             mCollider.enabled = true;
             mbJumpPressed = false;
+            mfKnockBackTime = 0f;
             RagdollToAnim();
         }
     }
@@ -3171,7 +3172,7 @@ public partial class Hero : MonoBehaviour
     {
         if (mShadowGObj)
         {
-            mShadowGObj.SetActive(false);
+            Destroy(mShadowGObj);
         }
     }
 

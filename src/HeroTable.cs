@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 
 // 영웅 테이블
@@ -32,7 +33,7 @@ public class HeroTable : TextParse
 		oHeroData.miBossDamageRate		= Convert.ToInt32(StringList.Dequeue());
 		oHeroData.miGoldDropUp			= Convert.ToInt32(StringList.Dequeue());
 		oHeroData.miItemDropUp			= Convert.ToInt32(StringList.Dequeue());
-		oHeroData.mfItemGainRange		= (float)Convert.ToDouble(StringList.Dequeue());
+		oHeroData.mfItemGainRange		= (float)Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);
 		for (int i = 0; i < oHeroData.miaWeaponATKRate.Length; i++)
 		{
 			oHeroData.miaWeaponATKRate[i] = Convert.ToInt32(StringList.Dequeue());

@@ -427,6 +427,13 @@ public class ItemPopupUI : MonoBehaviour
                     oEvolveButton.SetActive(true);
                 }
             }
+            else
+            {
+                oUseButton.SetActive(false);
+                oEnhanceButton.SetActive(false);
+                oCombineButton.SetActive(false);
+                oEvolveButton.SetActive(false);
+            }
         }
 
         // 진화돌이면 진화, 강화 버튼 없앰

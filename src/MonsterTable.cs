@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 
 // 몹 테이블
@@ -22,10 +23,10 @@ public class MonsterTable : TextParse
 		oMonsterData.mPrefabName		= (string)StringList.Dequeue();
 		oMonsterData.meType				= (MonsterData.Type)Convert.ToInt32(StringList.Dequeue());
 		oMonsterData.meATKType			= (MonsterData.AttackType)Convert.ToInt32(StringList.Dequeue());
-		oMonsterData.mfATKRange			= (float)Convert.ToDouble(StringList.Dequeue());
-		oMonsterData.mfATKInterval		= (float)Convert.ToDouble(StringList.Dequeue());
-		oMonsterData.mfATKSpeed			= (float)Convert.ToDouble(StringList.Dequeue());
-		oMonsterData.mfMoveSpeed		= (float)Convert.ToDouble(StringList.Dequeue());
+		oMonsterData.mfATKRange			= (float)Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);
+		oMonsterData.mfATKInterval		= (float)Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);
+		oMonsterData.mfATKSpeed			= (float)Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);
+		oMonsterData.mfMoveSpeed		= (float)Convert.ToDouble(StringList.Dequeue(), CultureInfo.InvariantCulture);
 		oMonsterData.meActionType		= (MonsterData.ActionType)Convert.ToInt32(StringList.Dequeue());
 		oMonsterData.meWeaponType		= (ItemType)Convert.ToInt32(StringList.Dequeue());
 		oMonsterData.miExpRate			= Convert.ToInt32(StringList.Dequeue());

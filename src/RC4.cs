@@ -22,9 +22,9 @@ public class RC4
 
     void SWAP( ref sbyte a, ref sbyte b )
     {
-        a = (sbyte)( a ^ b );
-        b = (sbyte)( b ^ a );
-        a = (sbyte)( a ^ b );
+        sbyte t = a;
+        a = b;
+        b = t;
     }
 
     public void EnCode( ref byte[] cpSrc, int iLen, sbyte[] cpKey )
@@ -65,7 +65,8 @@ public class RC4
     public static sbyte[] GetKey()
     {
         byte[] baRandom = new byte[ 4 ];
-        new RNGCryptoServiceProvider().GetBytes( baRandom );
+        using( RNGCryptoServiceProvider oRandom = new RNGCryptoServiceProvider() )
+            oRandom.GetBytes( baRandom );
 
         int uKey = BitConverter.ToInt32( baRandom, 0 );
 

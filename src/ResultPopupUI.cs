@@ -45,6 +45,8 @@ public class ResultPopupUI : MonoBehaviour
     public void ClickOKButton()
     {        
         bool bCompleteFlag = true;
+        // Ends the count-up, so Update shows the targets from now on.
+        mfUpdateTime = 3.0f;
 
         if (miUserExp != miTargetUserExp)
         {

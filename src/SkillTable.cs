@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
+using System.Globalization;
 
 public class SkillData
 {
@@ -61,27 +62,27 @@ public class SkillTable : TextParse {
 		oSkillData.mName = (string)StringList.Dequeue();
 		oSkillData.mIcon = (string)StringList.Dequeue();
 
-		oSkillData.mfHP = (float)System.Convert.ToDouble( StringList.Dequeue() );
-		oSkillData.mfHPGrowth = (float)System.Convert.ToDouble( StringList.Dequeue() );
+		oSkillData.mfHP = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
+		oSkillData.mfHPGrowth = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
 
-		oSkillData.mfATK = (float)System.Convert.ToDouble( StringList.Dequeue() );
-		oSkillData.mfATKGrowth = (float)System.Convert.ToDouble( StringList.Dequeue() );
+		oSkillData.mfATK = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
+		oSkillData.mfATKGrowth = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
 
-		oSkillData.mfDEF = (float)System.Convert.ToDouble( StringList.Dequeue() );
-		oSkillData.mfDEFGrowth = (float)System.Convert.ToDouble( StringList.Dequeue() );
+		oSkillData.mfDEF = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
+		oSkillData.mfDEFGrowth = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
 
-		oSkillData.mfCritical = (float)System.Convert.ToDouble( StringList.Dequeue() );
-		oSkillData.mfCriticalGrowth = (float)System.Convert.ToDouble( StringList.Dequeue() );
+		oSkillData.mfCritical = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
+		oSkillData.mfCriticalGrowth = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
 
-		oSkillData.mfCDamage = (float)System.Convert.ToDouble( StringList.Dequeue() );
-		oSkillData.mfCDamageGrowth = (float)System.Convert.ToDouble( StringList.Dequeue() );
+		oSkillData.mfCDamage = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
+		oSkillData.mfCDamageGrowth = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
 
-		oSkillData.mfMoveSpeed = (float)System.Convert.ToDouble( StringList.Dequeue() );
-		oSkillData.mfMoveSpeedGrowth = (float)System.Convert.ToDouble( StringList.Dequeue() );
+		oSkillData.mfMoveSpeed = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
+		oSkillData.mfMoveSpeedGrowth = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
 
 		oSkillData.meRecoverySPType = (SkillData.RecoverySPType)System.Convert.ToInt32( StringList.Dequeue() );
-		oSkillData.mfRecoverySP = (float)System.Convert.ToDouble( StringList.Dequeue() );
-		oSkillData.mfRecoverySPGrowth = (float)System.Convert.ToDouble( StringList.Dequeue() );
+		oSkillData.mfRecoverySP = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
+		oSkillData.mfRecoverySPGrowth = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
 
 		oSkillData.mInfo = (string)StringList.Dequeue();
 	}

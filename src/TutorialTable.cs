@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections;
+using System.Globalization;
 
 public class TutorialData
 {
@@ -26,12 +27,12 @@ public class TutorialTable : TextParse
 		oTutorialData.mCommand = (string)StringList.Dequeue();
 		oTutorialData.mValue = (string)StringList.Dequeue();
 		oTutorialData.miBackAlpha = System.Convert.ToInt32( StringList.Dequeue() );
-		oTutorialData.mfMsgPos = (float)System.Convert.ToDouble( StringList.Dequeue() );
+		oTutorialData.mfMsgPos = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
 		oTutorialData.mTargetObj = (string)StringList.Dequeue();
-		oTutorialData.mfClickX = (float)System.Convert.ToDouble( StringList.Dequeue() );
-		oTutorialData.mfClickY = (float)System.Convert.ToDouble( StringList.Dequeue() );
-		oTutorialData.mfClickRadius = (float)System.Convert.ToDouble( StringList.Dequeue() );
-		oTutorialData.mfWaitTime = (float)System.Convert.ToDouble( StringList.Dequeue() );
+		oTutorialData.mfClickX = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
+		oTutorialData.mfClickY = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
+		oTutorialData.mfClickRadius = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
+		oTutorialData.mfWaitTime = (float)System.Convert.ToDouble( StringList.Dequeue(), CultureInfo.InvariantCulture );
 	}
 
 	public override void SetData ()

@@ -282,7 +282,7 @@ public class BattleTests
 
 	// GameManager's waves: a new one when three or fewer monsters are left, every 5th an elite wave
 	// of one larger monster, every 10th a boss after a 5 s warning; the enemy level and the
-	// time limit go with the waves.
+	// time limit go with the waves, and the boss moves at its speed times the wave's rate.
 	[Fact]
 	public void WavesComeWhenFewMonstersAreLeftEveryFifthIsEliteAndEveryTenthABossAfterAWarning()
 	{
@@ -333,6 +333,31 @@ public class BattleTests
 			Enemy oBoss = Assert.Single( Monsters(), e => e.meGrade == EnemyGrade.Boss );
 			Assert.False( HasChild( oGame.mFieldUI.transform, "WarningBoss(Clone)" ) );
 			Assert.Equal( oBoss.mMonsterData.mName, Label( "/UI Root/FieldUI/BossInfo/NameLabel" ) );
+			Assert.Equal( oBoss.mMonsterData.mfMoveSpeed * oGame.mCurWaveData.miMoveSpeedRate / 100f, oBoss.mfMoveSpeed, 3 );
+		} );
+	}
+
+	// A knocked-back hero gets up when the knock-back's time is over, and a later launch lasts past
+	// it; a ragdolled monster's root stays kinematic through a hit-stop.
+	[Fact]
+	public void AKnockBackEndsOnItsTimeAndAHitStopKeepsARagdollsRootStill()
+	{
+		Battle( delegate( Server oServer, Account oAccount, string sDataPath, int iChannelPort )
+		{
+			GameManager oGame = StartBattle();
+			Hero oHero = oGame.mHero;
+			Vector3 Pos = oHero.transform.position + Vector3.forward;
+			oHero.KnockBack( Pos, 1f, 0.3f );
+			Run( 0.5f, () => !oHero.mbPhysics );
+			oHero.Airbone( Pos, 1f, 3f );
+			Run( 1f );
+			Assert.True( oHero.mbPhysics );
+
+			Enemy oEnemy = Monsters()[0];
+			oEnemy.SetPhysicsMode( true );
+			oEnemy.StopMotion( 0.1f );
+			Run( 0.2f );
+			Assert.True( oEnemy.mRigidbody.isKinematic );
 		} );
 	}
 
@@ -357,6 +382,15 @@ public class BattleTests
 			oDebugUI.ClickB3Button();
 			Enemy oBoss = Assert.Single( Monsters(), e => e.meGrade == EnemyGrade.Boss );
 			Assert.Same( oGame.mBossTable.GetByIndex( 2 ), oBoss.mMonsterData );
+
+			// A skill that follows skill 1 waits for it: the chase's check each frame casts nothing.
+			EnemySkillData.SkillCondition oCondition = oBoss.mMonsterData.maEnemySkillData[1].maSkillCondition[1];
+			EnemySkillData.SkillFireType eFireType = oCondition.meFireType;
+			oCondition.meFireType = EnemySkillData.SkillFireType.AfterSkill;
+			oCondition.miValue = 1;
+			try { Run( 1f ); }
+			finally { oCondition.meFireType = eFireType; oCondition.miValue = 0; }
+			Assert.False( oBoss.mbPlaySkill );
 
 			oDebugUI.ClickS1Button();
 			List<Enemy> CastList = Monsters().FindAll( e => e.mbPlaySkill );

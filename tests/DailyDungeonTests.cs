@@ -206,7 +206,7 @@ public class DailyDungeonTests
 	// Normal lets the equal level in, and its clear gives its item, in the inventory and on the
 	// server. With no ticket, the recharge for more cubic than the user has gives the code's message,
 	// takes nothing and goes nowhere, and its OK opens the cubic shop. In the server's reset minutes
-	// nobody goes in.
+	// nobody goes in; after them, the new day's dungeon is shown.
 	[Fact]
 	public void EntryAsksTheHeroLevelThenATicketOrTheCubicAndNotInTheResetMinutes()
 	{
@@ -260,6 +260,11 @@ public class DailyDungeonTests
 			Run( 0.1f );
 			Assert.Equal( LM.GetMsg( LM.DAILYDUNGEON_SERVER_DAYRESET ), Label( UI + "RightPanel/RemainTimeLabel" ) );
 			Assert.False( oGame.mbBattleField );
+
+			oGame.mServerDateTime = oGame.mServerDateTime.AddDays( 2 ).AddMinutes( 3 );
+			Run( 0.1f );
+			DailyDungeonData oEasy = oGame.mDailyDungeonTable.Get( oGame.miDay, DailyDungeonData.Difficulty.Easy );
+			Assert.Equal( oGame.mBossTable.Get( oEasy.miBossCode ).mEngName, Label( UI + "BossName" ) );
 		} );
 	}
 }

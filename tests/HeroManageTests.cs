@@ -227,10 +227,10 @@ public class HeroManageTests
     }
 
     // The server holds more after REGID: Karta wears the armor. A grade 2 armor shows ▲ against it;
-    // a sword is no equipment for Karta. A combine of the full ring with the necklace gives the
-    // server's grade 2 item; an evolve of the full necklace with a grade 1 evolve stone gives the
-    // necklace at grade 2. An item not fully enhanced, or worn, is refused with its message. A
-    // present box opens into the server's reward.
+    // a sword is no equipment for Karta, and its popup offers no action. A combine of the full ring
+    // with the necklace gives the server's grade 2 item; an evolve of the full necklace with a grade
+    // 1 evolve stone gives the necklace at grade 2. An item not fully enhanced, or worn, is refused
+    // with its message. A present box opens into the server's reward.
     [Fact]
     public void CombineEvolveAndAPresentBoxGiveTheServersItemsAndTheCodeRefusesWhatItChecks()
     {
@@ -255,6 +255,10 @@ public class HeroManageTests
 
             MainRootUI.HideAllShowUI(MainRootUI.UIType.Inventory);
             Assert.Equal("[ff6363]" + LM.GetDic("착용 불가") + "[-]", Cell(INVEN_GRID, 100000301).transform.Find("StatusLabel").GetComponent<UILabel>().text);
+            Cell(INVEN_GRID, 100000301).ClickItem();
+            foreach (string sButton in new[] { "UseButton", "EnhanceButton", "CombineButton", "EvolveButton" })
+                Assert.False(Engine.FindExisting("/UI Root/ItemPopup-Inventory/" + sButton).activeSelf);
+            oGame.HideItemPopup();
 
             Cell(INVEN_GRID, 101004603).ClickItem();
             Popup("ItemPopup-Inventory").ClickCombineButton();

@@ -29,6 +29,17 @@ public class NetworkTests
         Assert.Equal(-1, stream.ReadInt32());
     }
 
+    // The body cipher is plain RC4: the published keystream of the key 8b37641910833222772a,
+    // whose key schedule swaps an entry with itself.
+    [Fact]
+    public void RC4GivesTheStandardKeystream()
+    {
+        byte[] text = new byte[16];
+        new RC4().EnCode(ref text, text.Length, ToSByte(new byte[] { 0x8b, 0x37, 0x64, 0x19, 0x10, 0x83, 0x32, 0x22, 0x77, 0x2a }));
+
+        Assert.Equal(new byte[] { 0xab, 0x65, 0xc2, 0x6e, 0xdd, 0xb2, 0x87, 0x60, 0x0d, 0xb2, 0xfd, 0xa1, 0x0d, 0x1e, 0x60, 0x5c }, text);
+    }
+
     [Fact]
     public void InAppGrantsAndSendsNothingWhenTheBillingAnswersUnpaid()
     {

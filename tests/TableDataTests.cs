@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -6,13 +7,17 @@ using Xunit;
 public class TableDataTests
 {
     // Init loads every table; the rows agree with each other; the language files switch the
-    // names and messages to English and back.
+    // names and messages to English and back. The decimals read the same on a device whose
+    // culture writes a decimal comma.
     [Fact]
     public void InitLoadsEveryTableAndTheLanguageFilesSwitchTheTexts()
     {
         Engine.Reset();
         GameManager oGame = GameManager.Instance;
-        oGame.Init();
+        CultureInfo oCulture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { oGame.Init(); }
+        finally { CultureInfo.CurrentCulture = oCulture; }
 
         Assert.True(oGame.mDictionaryTable.miCount > 0);
         Assert.Equal(35, oGame.mMessageTable.miCount);
@@ -38,6 +43,7 @@ public class TableDataTests
         // The default hero's skills and a boss's skill are rows of their tables; the tutorial
         // items and the options of an item are there too.
         HeroData oHeroData = oGame.mHeroTable.Get(oGame.miHeroCode);
+        Assert.Equal(1.5f, oHeroData.mfItemGainRange);
         Assert.NotNull(oGame.mSkillTable.Get(oHeroData.miaSkillCode[0]));
         Assert.NotNull(oGame.mBossTable.GetByIndex(0).maEnemySkillData[0]);
         Assert.Equal(ItemType.Ring, oGame.mItemTable.Get(ITEMCODE.TUTORIAL_RING).meItemType);
