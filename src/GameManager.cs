@@ -3810,18 +3810,15 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 		
 		int iCount = 0;
 		
-		if ( mOptionData.mbExploreNotification )
+		// All of them go out only when focus is lost.
+		if ( mOptionData.mbExploreNotification && !bFocus )
 		{
-			if ( !bFocus )
-			{
-				// Delays are counted from now. Notification ids count up from 0 on each call.
-				WeldatoSolution.SendLocalNotification( iCount++, GameManager.OneDay, LM.GetMsg( LM.DAY1_MSG ) );
-				WeldatoSolution.SendLocalNotification( iCount++, GameManager.ThreeDay, LM.GetMsg( LM.DAY3_MSG ) );
-				WeldatoSolution.SendLocalNotification( iCount++, GameManager.SevenDay, LM.GetMsg( LM.DAY7_MSG ) );
-			}
+			// Delays are counted from now. Notification ids count up from 0 on each call.
+			WeldatoSolution.SendLocalNotification( iCount++, GameManager.OneDay, LM.GetMsg( LM.DAY1_MSG ) );
+			WeldatoSolution.SendLocalNotification( iCount++, GameManager.ThreeDay, LM.GetMsg( LM.DAY3_MSG ) );
+			WeldatoSolution.SendLocalNotification( iCount++, GameManager.SevenDay, LM.GetMsg( LM.DAY7_MSG ) );
 			
-			// The explore ones too go out only when focus is lost.
-			for ( int i = 0; !bFocus && i < Instance.mExploreDungeonTable.miCount; i++ )
+			for ( int i = 0; i < Instance.mExploreDungeonTable.miCount; i++ )
 			{
 				ExploreDungeonData Data = Instance.mExploreDungeonTable.GetByIndex(i);
 				if ( Data != null )
