@@ -482,7 +482,7 @@ public class Enemy : MonoBehaviour
         int iSkillATKRate = oEnemySkillData.miSkillATKRate;
         EnemySkillData oAfterSkillEnemySkillData;
         // floatParameter 1 marks the last hit of the skill; only that hit passes its skill data to
-        // the hero as the follow-up skill.
+        // the hero, whose Damage then applies the skill's effect (stun, knock-back and so on).
         if (AniEvent.floatParameter == 1)
         {
             oAfterSkillEnemySkillData = mMonsterData.maEnemySkillData[AniEvent.intParameter];

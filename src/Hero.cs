@@ -2481,7 +2481,7 @@ public partial class Hero : MonoBehaviour
         mPickupEnemy.mbFly = true;
         mPickupEnemy.mfHoldMaxTime = 2f;
         mPickupEnemy.AddForce(Dir, ForceMode.Impulse);
-        // The thrown object counts down to explode in 2 units of time via BombCountdown.
+        // Starts a 2 s countdown on a thrown bomb not already counting down; other objects are left alone.
         mPickupEnemy.BombCountdown(2);
         mPickupEnemy.Damage(this, 100, true);
         mPickupEnemy = null;
