@@ -234,15 +234,15 @@ public class Enemy : MonoBehaviour
         {
             // 몬스터인경우 부위별 강체와 콜라이더로 처리한다!
             Transform[] oTransformArray = GetComponentsInChildren<Transform>();
-            foreach (Transform oTransfomr in oTransformArray)
+            foreach (Transform oTransform in oTransformArray)
             {
                 BodyPart oBodyPart = new BodyPart();
-                oBodyPart.transform = oTransfomr;
+                oBodyPart.transform = oTransform;
                 mBodyPartList.Add(oBodyPart);
 
-                if (oTransfomr.name.Contains("Pelvis"))
+                if (oTransform.name.Contains("Pelvis"))
                 {
-                    mPelvisTransform = oTransfomr;
+                    mPelvisTransform = oTransform;
                 }
             }
             mRigidbodyList = GetComponentsInChildren<Rigidbody>();
@@ -736,7 +736,7 @@ public class Enemy : MonoBehaviour
     }
 
     // 가장 큰 강체의 속도 크기를 가져온다
-    public float GetMaxVelocityMagnitue()
+    public float GetMaxVelocityMagnitude()
     {
         float fResult = 0.0f;
         foreach (Rigidbody oRigidbody in mRigidbodyList)
@@ -1511,7 +1511,7 @@ public class Enemy : MonoBehaviour
                     {
                         // A body that was not thrown settles once every rigidbody moves at 1
                         // unit/s or less, after a 0.05 s grace period.
-                        if (mfPhysicsTime > 0.05f && GetMaxVelocityMagnitue() <= 1.0f)
+                        if (mfPhysicsTime > 0.05f && GetMaxVelocityMagnitude() <= 1.0f)
                         {
                             mbHoldEnd = true;
                             mfHoldTime = 0;

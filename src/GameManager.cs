@@ -1115,7 +1115,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 			Vector3 TempPos = CurHero.GetPos() - Pos;
 			if ( TempPos.magnitude < fRange )
 			{
-				CurHero.ReleasePickupEnemey();
+				CurHero.ReleasePickupEnemy();
 				TempPos.Normalize();
 				TempPos *= fForce;
 				TempPos.y += fForceY;

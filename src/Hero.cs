@@ -792,7 +792,7 @@ public partial class Hero : MonoBehaviour
     public Item EquipItem(Item oItem)
     {
         int i = -1;
-        Item oTItem = null;
+        Item oOldItem = null;
         
         if (oItem.mItemData.meItemType == mHeroData.meWeaponTypeList[0])
         {
@@ -822,7 +822,7 @@ public partial class Hero : MonoBehaviour
         if (i != -1)
         {
             oItem.mbEquip = true;
-            oTItem = mEquipItemList[i];
+            oOldItem = mEquipItemList[i];
             mEquipItemList[i] = oItem;
             mHeroData.miaEquipCode[i] = oItem.miCode;
 
@@ -846,7 +846,7 @@ public partial class Hero : MonoBehaviour
             }
         }
 
-        return oTItem;
+        return oOldItem;
     }
 
     /// <summary>
@@ -2494,7 +2494,7 @@ public partial class Hero : MonoBehaviour
         meState = State.Stun;
 
         // A stun drops any carried enemy.
-        ReleasePickupEnemey();
+        ReleasePickupEnemy();
 
         mAnimator.SetFloat("Run", -1f);
         mAnimator.SetFloat("MoveAttack", -1f);
@@ -2550,7 +2550,7 @@ public partial class Hero : MonoBehaviour
         mfSlowScale = fSlowScale;
     }
 
-    public void ReleasePickupEnemey()
+    public void ReleasePickupEnemy()
     {
         if (mPickupEnemy)
         {
@@ -3624,7 +3624,7 @@ public partial class Hero : MonoBehaviour
                         {
                             ChangeWeapon(miWeapon + 1);
                         }
-                        ReleasePickupEnemey();
+                        ReleasePickupEnemy();
                         ResetComboStep();
                     }
                 }
@@ -3691,7 +3691,7 @@ public partial class Hero : MonoBehaviour
                     {
                         ChangeWeapon(miWeapon + 1);
                     }
-                    ReleasePickupEnemey();
+                    ReleasePickupEnemy();
                     ResetComboStep();
                 }
             }
@@ -3806,11 +3806,11 @@ public partial class Hero : MonoBehaviour
                         if (oRigidbody.transform == oEnemy.mPelvisTransform || oRigidbody == Rigidbodies[miRBIndexList[i]])
                         {
                             DPos = oRigidbody.transform.position - transform.position;
-                            float fYVaule = DPos.y;
+                            float fYValue = DPos.y;
                             DPos.y = 0f;
                             DPos.Normalize();
                             DPos *= 1f;
-                            DPos.y = fYVaule + 1.5f * Time.smoothDeltaTime;
+                            DPos.y = fYValue + 1.5f * Time.smoothDeltaTime;
                             Quaternion DQ = new Quaternion();
                             // The rotation step scales with elapsed skill time: 180 * (2 -
                             // remaining) degrees per second. It starts at 0 and reaches 360°/s at
