@@ -449,22 +449,22 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 	}
 	
 	//자식 Transform 찾기
-	public static Transform FindChild( Transform Transform1, string name )
+	public static Transform FindChild( Transform ParentTransform, string name )
 	{
 		// Transform.Find covers direct children and paths. The loop then searches depth-first in
 		// child order, so the first match in that order wins.
-		Transform Transform2 = Transform1.Find( name );
-		if ( Transform2 )
+		Transform ChildTransform = ParentTransform.Find( name );
+		if ( ChildTransform )
 		{
-			return Transform2;
+			return ChildTransform;
 		}
 		
-		for ( int i = 0; i < Transform1.childCount; i++ )
+		for ( int i = 0; i < ParentTransform.childCount; i++ )
 		{
-			Transform2 = FindChild( Transform1.GetChild( i ), name );
-			if ( Transform2 )
+			ChildTransform = FindChild( ParentTransform.GetChild( i ), name );
+			if ( ChildTransform )
 			{
-				return Transform2;
+				return ChildTransform;
 			}
 		}
 		
@@ -1409,8 +1409,8 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 			oTransform = ItemGObj.transform.FindChild( "StatusLabel" );
 			if ( oTransform )
 			{
-				UILabel oEnhanceLabel = oTransform.GetComponent<UILabel>();
-				oEnhanceLabel.text = string.Empty;
+				UILabel oStatusLabel = oTransform.GetComponent<UILabel>();
+				oStatusLabel.text = string.Empty;
 			}
 		}
 		
@@ -2220,18 +2220,18 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 			
 			while ( iCount > 0 ) 
 			{
-				int Network = 1;
+				int iStackCount = 1;
 				if ( iCount > mServerValue.miUseItemOverlap )
 				{
-					Network = mServerValue.miUseItemOverlap;
+					iStackCount = mServerValue.miUseItemOverlap;
 				}
 				else
 				{
-					Network = iCount;
+					iStackCount = iCount;
 				}
 				
 				Item oTempItem = new Item();
-				oTempItem.SetItemData( oItem.miCode, Network );
+				oTempItem.SetItemData( oItem.miCode, iStackCount );
 				oTempItem.mbEquip = false;
 				//div conquer
 				int iSearchIndex =  mInvenItemList.BinarySearch(  oTempItem, new ItemComparer() );
@@ -2244,7 +2244,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 					mInvenItemList.Insert( ~iSearchIndex, oTempItem );
 				}
 				
-				iCount -= Network;
+				iCount -= iStackCount;
 			}
 		}
 		else
@@ -3020,21 +3020,21 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 			{
 				DropType = DropItemType.Gold;
 				
-				int ItemBox2Per = mCurWaveData.miDropGem2; 
+				int Gem02Per = mCurWaveData.miDropGem2; 
 				// A second roll splits a gold drop into bands: [0, Gem2) gives Gem02, [Gem2,
 				// Gem2+Gem1) gives Gem01, and the rest gives Gold. Example: with Gem2 5 and Gem1
 				// 15, rolls 0 to 4 give Gem02, 5 to 19 give Gem01 and 20 to 99 give Gold.
-				int ItemBox1Per = mCurWaveData.miDropGem1 + ItemBox2Per; 
+				int Gem01Per = mCurWaveData.miDropGem1 + Gem02Per; 
 				int Per2 = UnityEngine.Random.Range( 0, 100 );
-				if ( Per2 >= (0) && Per2 < (ItemBox2Per) )
+				if ( Per2 >= (0) && Per2 < (Gem02Per) )
 				{
 					DropType = DropItemType.Gem02;
 				}
-				else if ( Per2 >= (ItemBox2Per) && Per2 < (ItemBox1Per) )
+				else if ( Per2 >= (Gem02Per) && Per2 < (Gem01Per) )
 				{
 					DropType = DropItemType.Gem01;
 				}
-				else if ( Per2 >= (ItemBox1Per) && Per2 < (100) )
+				else if ( Per2 >= (Gem01Per) && Per2 < (100) )
 				{
 					DropType = DropItemType.Gold;
 				}
@@ -3192,7 +3192,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 		maEffectWaveAudioClip[(int)EffectWaveType.HpUp02] = ((AudioClip)Resources.Load( "Sound/Wave/HPPotion02" ));
 		maEffectWaveAudioClip[(int)EffectWaveType.BossWarning] = ((AudioClip)Resources.Load( "Sound/Wave/BossWarning" ));
 		
-		GameObject oForade = GameObject.Find( "/UI Root/FieldUI" );
+		GameObject FieldUIGObj = GameObject.Find( "/UI Root/FieldUI" );
 		//Hero
 		if ( meBattleFieldType == BattleFieldType.Scene )
 		{
@@ -3201,7 +3201,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 			mHero.Init();
 			mHero.InitField( Vector3.zero );
 			mHero.mbInput = false;
-			oForade.SetActive( false );
+			FieldUIGObj.SetActive( false );
 		}
 		else
 		{
@@ -3212,7 +3212,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 		}
 		
 		//UI
-		mFieldUI = oForade.GetComponent<FieldUI>();
+		mFieldUI = FieldUIGObj.GetComponent<FieldUI>();
 		mFieldUI.UpdateHeroData();
 		
 		miCombo = 0;
