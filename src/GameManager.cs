@@ -1485,13 +1485,13 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 	
 	public void BuyCubicCallback()
 	{
-		MainRootUI.mShopUI.GetComponent<ShopUI>().miCurShopIndex = 0;
+		MainRootUI.mShopUI.GetComponent<ShopUI>().miCurShopIndex = (int)ShopUI.ShopType.CubicShop;
 		MainRootUI.HideAllShowUI( MainRootUI.UIType.Shop );
 	}
 	
 	public void BuyGoldCallback()
 	{
-		MainRootUI.mShopUI.GetComponent<ShopUI>().miCurShopIndex = 1;
+		MainRootUI.mShopUI.GetComponent<ShopUI>().miCurShopIndex = (int)ShopUI.ShopType.GoldShop;
 		MainRootUI.HideAllShowUI( MainRootUI.UIType.Shop );
 	}
 	
@@ -2583,7 +2583,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 		Transform[] Transforms = mUIBossGObj.GetComponentsInChildren<Transform>();
 		foreach ( Transform oTransform in Transforms )
 		{
-			oTransform.gameObject.layer = 0;
+			oTransform.gameObject.layer = (int)Layer.Default;
 		}
 		
 		mUIBossGObj.GetComponent<Enemy>().enabled = false;
