@@ -574,7 +574,6 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 	
 	public bool GetBackKeyDown( GameObject UIGObj )
 	{
-		GameObject FocusedUIGObj = PeekUIFocus();
 		// Only the popup on top of the focus stack reacts to Escape, so one press closes a single
 		// layer.
 		if ( PeekUIFocus() == UIGObj && Input.GetKeyDown( KeyCode.Escape ) )
@@ -742,8 +741,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 	{
 		MessageData oData = mMessageTable.Get(iCode);
 		// Table messages use the literal token [n] for a line break.
-		string Msg = oData.mMessage.Replace("[n]", "\n"); 
-		return Msg;
+		return oData.mMessage.Replace("[n]", "\n");
 	}
 	
 	public Vector3 WorldToUIScreenPos( Vector3 WorldPos )
