@@ -117,7 +117,7 @@ public class SoundManager : MonoBehaviour {
 		if(mBGMAudioSource.isPlaying)
 			mBGMAudioSource.Stop();
 
-		AudioClip oAudioClip =(AudioClip)Resources.Load<AudioClip>("Sound/BGM/"+AudioClipName);
+		AudioClip oAudioClip = Resources.Load<AudioClip>("Sound/BGM/"+AudioClipName);
 		
 		mBGMAudioSource.pitch = Time.timeScale;
 		mBGMAudioSource.clip = oAudioClip;
