@@ -89,8 +89,7 @@ public class DebugUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// M17 throws an object instead of spawning a wave, so no button spawns wave 16. The arguments
-	/// are passed as given.
+	/// M17 throws an object instead of spawning a wave, so no button spawns wave 16.
 	/// </summary>
 	public void ClickM17Button()
 	{
