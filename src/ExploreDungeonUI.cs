@@ -581,7 +581,7 @@ public class ExploreDungeonUI : MonoBehaviour {
 		// 보상받기
 		else if(oExploreDungeonBtn.FindChild("Reward").gameObject.activeSelf == true) {
 
-			if(GameManager.Instance.IsInventorFull() == false) {
+			if(GameManager.Instance.IsInventoryFull() == false) {
 
 				HeroData oHeroData = mCurExploreDungeonData.mHeroData;
 
@@ -599,7 +599,7 @@ public class ExploreDungeonUI : MonoBehaviour {
 		else if(oExploreDungeonBtn.FindChild("ClearTicket").gameObject.activeSelf == true) {
 			
 			// 보상받지 못함 인벤토리 꽉참
-			if(GameManager.Instance.IsInventorFull() == false) {
+			if(GameManager.Instance.IsInventoryFull() == false) {
 
 				// 즉시 완료 증표 사용
 				GameManager.Instance.UseItem(ITEMCODE.EXPLORE_TIME100_TICKET, 1);
@@ -620,7 +620,7 @@ public class ExploreDungeonUI : MonoBehaviour {
 		else if(oExploreDungeonBtn.FindChild("ClearCubic").gameObject.activeSelf == true) {
 			
 			// 보상받지 못함 인벤토리 꽉참
-			if(GameManager.Instance.IsInventorFull() == false) {
+			if(GameManager.Instance.IsInventoryFull() == false) {
 
 				// 결정 사용하기
 				if (GameManager.Instance.UseCubic(mCurExploreDungeonData.miClearCubic))

@@ -227,7 +227,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 	/// spawns.
 	/// </summary>
 	public int miBossWaveIndex;
-	protected GameObject mWaringBossGObj;
+	protected GameObject mWarningBossGObj;
 	protected float mfBossWarningTime;
 	/// <summary>
 	/// One flag per boss index, true once that boss has been picked in the current cycle. When all
@@ -549,7 +549,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 		// Table text is reloaded only when the language actually changes.
 		if ( Instance.meCurLanguageType != mOptionData.meLanguageType )
 		{
-			Instance.SetLanguge( mOptionData.meLanguageType );
+			Instance.SetLanguage( mOptionData.meLanguageType );
 		}
 		
 		// Frame-rate types other than these three keep the current target frame rate.
@@ -566,7 +566,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 			Application.targetFrameRate = OptionData.FRAMERATE_HIGH;
 		}
 		
-		SoundManager.Instance.ChanageBGMVolume( mOptionData.mfBGMVolume );
+		SoundManager.Instance.ChangeBGMVolume( mOptionData.mfBGMVolume );
 		SoundManager.Instance.SetBGMMute( mOptionData.mbBGMMute );
 		SoundManager.Instance.mfEffectWaveVolume = mOptionData.mfEffectWaveVolume;
 		SoundManager.Instance.mbEffectWaveMute = mOptionData.mbEffectWaveMute;
@@ -694,7 +694,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 		return Str;
 	}
 	
-	public void SetLanguge(LanguageType eLanguageType)
+	public void SetLanguage(LanguageType eLanguageType)
 	{
 		meCurLanguageType = eLanguageType;
 		LoadTableLanguageText( eLanguageType );
@@ -845,7 +845,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 		return false;
 	}
 	
-	public bool IsInventorFull()
+	public bool IsInventoryFull()
 	{
 		// Full once the count goes past miInventoryMaxCount minus DEF.EXTRA_INVENTORY_COUNT.
 		// Example: with a maximum of 25 and an extra of 5, 20 items is not full and 21 is.
@@ -1518,7 +1518,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 		return null;
 	}
 	
-	public void ClerUIFocusStack()
+	public void ClearUIFocusStack()
 	{
 		mUIFocusStack.Clear();
 	}
@@ -2385,7 +2385,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 
 		//Table
 		mDictionaryTable = new DictionaryTable();
-		// Korean tables are loaded as the base. SetLanguge later overlays the chosen language's
+		// Korean tables are loaded as the base. SetLanguage later overlays the chosen language's
 		// text.
 		mDictionaryTable.LoadFile( Resources.Load<TextAsset>( "Table/Dictionary_All" ) );
 		mMessageTable = new MessageTable();
@@ -2443,7 +2443,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 		mOptionData.meLanguageType = meCurLanguageType;
 		mOptionData.LoadPlayerPrefs();
 		// sInstance is already this object when Init runs, so Instance here does not recurse.
-		Instance.SetLanguge( mOptionData.meLanguageType );
+		Instance.SetLanguage( mOptionData.meLanguageType );
 		
 		//ServerValue
 		mbServerDayReset = false;
@@ -3239,7 +3239,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 		miWaveIndex = 1;
 		miWaveEnemyLevel = 1;
 		
-		mWaringBossGObj = null;
+		mWarningBossGObj = null;
 		mfBossWarningTime = 0;
 		mbaAddBossFlag = new bool[mBossTable.miCount];
 		ResetAddBossFlag();
@@ -3422,11 +3422,11 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 
 		// mHero is used one frame after the field load is requested.
 		mHero.transform.position = new Vector3( 0, 0, -2 );
-		GameObject MarrySkillGamGObj = (GameObject)Instantiate( Resources.Load<GameObject>( "Intro/Marry_Skill_Camera" ) );
-		MarrySkillGamGObj.transform.parent = mHero.transform;
-		MarrySkillGamGObj.transform.localPosition = Vector3.zero;
-		MarrySkillGamGObj.transform.localRotation = Quaternion.identity;
-		MarrySkillGamGObj.transform.localScale = Vector3.one;
+		GameObject MarrySkillCamGObj = (GameObject)Instantiate( Resources.Load<GameObject>( "Intro/Marry_Skill_Camera" ) );
+		MarrySkillCamGObj.transform.parent = mHero.transform;
+		MarrySkillCamGObj.transform.localPosition = Vector3.zero;
+		MarrySkillCamGObj.transform.localRotation = Quaternion.identity;
+		MarrySkillCamGObj.transform.localScale = Vector3.one;
 		
 		mHero.mAnimator.SetTrigger( "IntroSkill" );
 	}
@@ -3849,14 +3849,14 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 	}
 	
 	//warning boss
-	private void ShowWaringBoss()
+	private void ShowWarningBoss()
 	{
 		// Parented to FieldUI so it is drawn with the UI.
-		mWaringBossGObj = (GameObject)Instantiate( mWarningBossPrefab );
-		mWaringBossGObj.transform.parent = mFieldUI.gameObject.transform;
-		mWaringBossGObj.transform.localPosition = Vector3.zero;
-		mWaringBossGObj.transform.localRotation = Quaternion.identity;
-		mWaringBossGObj.transform.localScale = Vector3.one;
+		mWarningBossGObj = (GameObject)Instantiate( mWarningBossPrefab );
+		mWarningBossGObj.transform.parent = mFieldUI.gameObject.transform;
+		mWarningBossGObj.transform.localPosition = Vector3.zero;
+		mWarningBossGObj.transform.localRotation = Quaternion.identity;
+		mWarningBossGObj.transform.localScale = Vector3.one;
 		PlayEffectWave( EffectWaveType.BossWarning );
 	}
 	
@@ -3989,8 +3989,8 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 							mfBossWarningTime -= Time.deltaTime;
 							if ( mfBossWarningTime <= 0 )
 							{
-								Destroy( mWaringBossGObj );
-								mWaringBossGObj = null;
+								Destroy( mWarningBossGObj );
+								mWarningBossGObj = null;
 								// Wave data is refreshed before the boss spawns, so its drop rates
 								// come from the boss wave.
 								mCurWaveData = GetWaveData( miWaveIndex );
@@ -4014,9 +4014,9 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 							{
 								if ( miWaveIndex > 1 && (miWaveIndex % 10) == 0 )
 								{
-									if ( mWaringBossGObj == null )
+									if ( mWarningBossGObj == null )
 									{
-										ShowWaringBoss();
+										ShowWarningBoss();
 										mfBossWarningTime = 5;
 										// The count grows with the wave as (miWaveIndex/4)+1, e.g.
 										// 6 at wave 20.

@@ -42,7 +42,7 @@ public class MainRootUI : MonoBehaviour
 		mDailyDungeonUI.SetActive( false );
 		mExploreDungeonUI.SetActive( false );
 
-		GameManager.Instance.ClerUIFocusStack();
+		GameManager.Instance.ClearUIFocusStack();
 
 		if ( eUIType == UIType.Lobby )
 		{

@@ -42,7 +42,7 @@ public class OptionPopupUI : MonoBehaviour
 
         UpdateOption();
 
-        SoundManager.Instance.ChanageBGMVolume( mOptionData.mfBGMVolume );
+        SoundManager.Instance.ChangeBGMVolume( mOptionData.mfBGMVolume );
         SoundManager.Instance.SetBGMMute( mOptionData.mbBGMMute );
     }
 
@@ -213,7 +213,7 @@ public class OptionPopupUI : MonoBehaviour
         mOptionData.mfBGMVolume = mSBGMSlider.value;
         mOptionData.mfEffectWaveVolume = mSEffectWaveSlider.value;
 
-        SoundManager.Instance.ChanageBGMVolume( mOptionData.mfBGMVolume );
+        SoundManager.Instance.ChangeBGMVolume( mOptionData.mfBGMVolume );
         SoundManager.Instance.SetBGMMute( mOptionData.mbBGMMute );
     }
 

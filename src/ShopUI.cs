@@ -661,7 +661,7 @@ public class ShopUI : MonoBehaviour {
 			mTreasureBoxData = GameManager.Instance.mTreasureBoxTable.Get (iIndex);
 
 			//인벤토리 부족 검사 ( 값을 치르기 전에 )
-			if(GameManager.Instance.IsInventorFull () == true)
+			if(GameManager.Instance.IsInventoryFull () == true)
 			{
 				GameManager.Instance.ShowMsgPopup (MsgPopupType.OK, LM.SHOP_CANNOT_BUYSHOPITEM_INVENTORYFULL, null);
 				return;
@@ -711,7 +711,7 @@ public class ShopUI : MonoBehaviour {
 			if(mCurShopData.mBaShopItemBuyable[iIndex] == 1)
 			{
 				//inventor 부족 검사 ( 값을 치르기 전에 )
-				if(mCurShopData.meShopType == ShopData.Type.BuyOne && GameManager.Instance.IsInventorFull () == true)
+				if(mCurShopData.meShopType == ShopData.Type.BuyOne && GameManager.Instance.IsInventoryFull () == true)
 				{
 					GameManager.Instance.ShowMsgPopup (MsgPopupType.OK, LM.SHOP_CANNOT_BUYSHOPITEM_INVENTORYFULL, null);
 					return;

@@ -136,7 +136,7 @@ public class SoundManager : MonoBehaviour {
 		mBGMAudioSource.Stop();
 	}
 
-	public void ChanageBGMVolume(float fBGMVolume)
+	public void ChangeBGMVolume(float fBGMVolume)
 	{
 		mfBGMVolume = fBGMVolume;
 		mBGMAudioSource.volume = fBGMVolume;

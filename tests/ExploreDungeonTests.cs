@@ -194,7 +194,7 @@ public class ExploreDungeonTests
             oAccount.miCubic = oDungeon.miClearCubic;
             oUI = Enter(sDataPath, iaPort[0], iIndex);
             oGame = GameManager.Instance;
-            while (!oGame.IsInventorFull())
+            while (!oGame.IsInventoryFull())
             {
                 oGame.mInvenItemList.Add(new Item(100000001));
             }

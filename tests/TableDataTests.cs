@@ -51,12 +51,12 @@ public class TableDataTests
         Assert.NotNull(oGame.mItemOptionTable.Get(oGame.mItemTable.Get(ITEMCODE.TUTORIAL_CLAW).miOption1));
         Assert.Equal(MonsterData.Type.MapObject, oGame.mMonsterTable.GetByIndex(oGame.mMonsterTable.miCount - 1).meType);
 
-        oGame.SetLanguge(LanguageType.English);
+        oGame.SetLanguage(LanguageType.English);
         Assert.Equal("Karta", oHeroData.mName);
         Assert.Equal("Not enough gold.\nWould you like to buy gold?", LM.GetMsg(LM.INSUFFICIENCY_GOLD));
         Assert.Equal("Shop", LM.GetDic("상점"));
 
-        oGame.SetLanguge(LanguageType.Korean);
+        oGame.SetLanguage(LanguageType.Korean);
         Assert.Equal("카르타", oHeroData.mName);
         Assert.Equal("골드가 부족합니다.\n골드를 구매하시겠습니까?", LM.GetMsg(LM.INSUFFICIENCY_GOLD));
         Assert.Equal("상점", LM.GetDic("상점"));

@@ -1393,7 +1393,7 @@ public class Handlers
 		return oHero;
 	}
 
-	// As GameManager.IsInventorFull: full past the base count.
+	// As GameManager.IsInventoryFull: full past the base count.
 	bool IsInventoryFull( Account oAccount )
 	{
 		return oAccount.GetInventoryCount( USE_ITEM_OVERLAP ) > INVEN_BASE_COUNT;
