@@ -268,8 +268,8 @@ public class DailyDungeonUI : MonoBehaviour
 			// Time left is counted to 23:59:59 of the server day and passed as whole minutes: at
 			// 22:00:00, 119.98 becomes 119.
 			System.DateTime rawDateTime = new System.DateTime (iYear, iMonth, iDay, 23, 59, 59);
-			double fTotalSeconds = (rawDateTime - GameManager.Instance.mServerDateTime).TotalMinutes;
-			mRemainTimeLabel.text = GameManager.GetTimeString((int)fTotalSeconds) + " " + LM.GetDic ("남음");
+			double fTotalMinutes = (rawDateTime - GameManager.Instance.mServerDateTime).TotalMinutes;
+			mRemainTimeLabel.text = GameManager.GetTimeString((int)fTotalMinutes) + " " + LM.GetDic ("남음");
 		}
 	}
 

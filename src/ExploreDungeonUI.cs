@@ -451,8 +451,8 @@ public class ExploreDungeonUI : MonoBehaviour {
 		for(int i = 0 ; i < GameManager.Instance.mExploreDungeonReward.mItemList.Count ; i++)
 		{
 
-			Item oItemData = GameManager.Instance.mExploreDungeonReward.mItemList[i];
-			GameManager.Instance.AddInventory(oItemData);
+			Item oItem = GameManager.Instance.mExploreDungeonReward.mItemList[i];
+			GameManager.Instance.AddInventory(oItem);
 
 		}
 
@@ -951,9 +951,9 @@ public class ExploreDungeonUI : MonoBehaviour {
 
 				}
 				
-				ExploreDungeonItemUI oTicketItemUI = itemObj.GetComponent<ExploreDungeonItemUI>();
-				oTicketItemUI.mExploreDungeonUI = this;
-				oTicketItemUI.miIndex = i;
+				ExploreDungeonItemUI oExploreDungeonItemUI = itemObj.GetComponent<ExploreDungeonItemUI>();
+				oExploreDungeonItemUI.mExploreDungeonUI = this;
+				oExploreDungeonItemUI.miIndex = i;
 			}
 			
 			

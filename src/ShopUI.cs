@@ -165,16 +165,16 @@ public class ShopUI : MonoBehaviour {
 			GameObject oIconGObj = oShopItem00GObj.transform.FindChild("Item").gameObject;				//보물상자 표시를 위해 뒤쪽에 배치
 			oIconGObj.transform.localScale = new Vector3 (1.7f, 1.7f, 1.7f);
 			oIconGObj.transform.FindChild("Frame").gameObject.SetActive (false);
-			GameObject oStatusLabelGObj = oIconGObj.transform.FindChild("Icon").gameObject;
+			GameObject oIconTextureGObj = oIconGObj.transform.FindChild("Icon").gameObject;
 			if(mCurShopData.miCode == CUBICSHOP_CODE)
 			{
 				// Textures are named by position, so slot i + 1 loads ShopCubic001, ShopCubic002
 				// and so on. The row order must match the texture names.
-				oStatusLabelGObj.GetComponent<UITexture>().mainTexture = Resources.Load ("UI/Static Sprite/Item/ShopCubic00" + (i + 1)) as Texture;
+				oIconTextureGObj.GetComponent<UITexture>().mainTexture = Resources.Load ("UI/Static Sprite/Item/ShopCubic00" + (i + 1)) as Texture;
 			}
 			else if(mCurShopData.miCode == GOLDSHOP_CODE)
 			{
-				oStatusLabelGObj.GetComponent<UITexture>().mainTexture = Resources.Load ("UI/Static Sprite/Item/ShopGold00" + (i + 1)) as Texture;
+				oIconTextureGObj.GetComponent<UITexture>().mainTexture = Resources.Load ("UI/Static Sprite/Item/ShopGold00" + (i + 1)) as Texture;
 			}
 			
 			//아이템 설명 표시

@@ -80,8 +80,8 @@ public class TutorialPopupUI : MonoBehaviour
 			else if(oTutorialData.mTargetObj == "ClawItem")
 			{
 				HeroManageUI oHeroManageUI = MainRootUI.mHeroManageUI.GetComponent<HeroManageUI>();
-				GameObject RingItemGObj = oHeroManageUI.GetItemGridItemGObj(ITEMCODE.TUTORIAL_CLAW);
-				Vector3 Pos = GameManager.GetUIRootPos(RingItemGObj.transform);
+				GameObject ClawItemGObj = oHeroManageUI.GetItemGridItemGObj(ITEMCODE.TUTORIAL_CLAW);
+				Vector3 Pos = GameManager.GetUIRootPos(ClawItemGObj.transform);
 				Pos.x += 50f;
 				Pos.y -= 50f;
 				mUserClickButtonGObj.transform.localPosition = Pos;
