@@ -287,7 +287,7 @@ public class ExploreDungeonUI : MonoBehaviour {
 		// 보유하고 있는 티켓의 아이템 리스트를 만든다.
 		for(int i = 0 ; i < miaTicketCode.Length ; i++) {
 
-			int iTicketItemCount = GameManager.Instance.GetUseItemTotalCount((uint)miaTicketCode[i]);
+			int iTicketItemCount = GameManager.Instance.GetUseItemTotalCount(miaTicketCode[i]);
 
 			// A ticket type the player does not own gets no entry, so list positions do not match
 			// miaTicketCode positions.
@@ -378,7 +378,7 @@ public class ExploreDungeonUI : MonoBehaviour {
 			// The time-halving ticket only changes the displayed duration here, to half the clear
 			// minutes with integer division (for example 45 becomes 22). Picking another ticket
 			// afterwards does not reset this label.
-			oPercentLabel.text = LM.GetDic("탐험 시간") + " : " + GameManager.GetTimeString((int)( mCurExploreDungeonData.miClearMinute / 2 ));
+			oPercentLabel.text = LM.GetDic("탐험 시간") + " : " + GameManager.GetTimeString(mCurExploreDungeonData.miClearMinute / 2);
 
 		}
 

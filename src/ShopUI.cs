@@ -805,7 +805,7 @@ public class ShopUI : MonoBehaviour {
 	public void UpdateShopList()
 	{
 		//상점 이동 버튼 목록
-		int iDiffCount = (int)GameManager.Instance.mShopTable.miCount - mShopListGridGObj.transform.childCount;
+		int iDiffCount = GameManager.Instance.mShopTable.miCount - mShopListGridGObj.transform.childCount;
 		for(int i=0;i<iDiffCount;i++)
 		{
 			GameObject oShopItemGObj = UnityEngine.Object.Instantiate (mShopItemPrefab) as GameObject;
@@ -907,11 +907,11 @@ public class ShopUI : MonoBehaviour {
 		mShopItem02Prefab = Resources.Load ("UI/Prefab/ShopItem02") as GameObject;
 		mItemPrefab = Resources.Load ("UI/Prefab/Item") as GameObject;
 
-		mShopListScrollViewGObj = transform.FindChild("ShopList/ScrollView").gameObject as GameObject;
-		mShopListGridGObj = mShopListScrollViewGObj.transform.FindChild ("Grid").gameObject as GameObject;
-		mRemoveAdLabelGObj = transform.FindChild("ItemList/Top/RemoveAdLabel").gameObject as GameObject;
-		mItemListScrollViewGObj = transform.FindChild("ItemList/ScrollView").gameObject as GameObject;
-		mItemListGridGObj = mItemListScrollViewGObj.transform.FindChild("Grid").gameObject as GameObject;
+		mShopListScrollViewGObj = transform.FindChild("ShopList/ScrollView").gameObject;
+		mShopListGridGObj = mShopListScrollViewGObj.transform.FindChild ("Grid").gameObject;
+		mRemoveAdLabelGObj = transform.FindChild("ItemList/Top/RemoveAdLabel").gameObject;
+		mItemListScrollViewGObj = transform.FindChild("ItemList/ScrollView").gameObject;
+		mItemListGridGObj = mItemListScrollViewGObj.transform.FindChild("Grid").gameObject;
 		mTreasureBoxResultGObj = transform.FindChild ("TreasureBoxResult").gameObject;
 		// The result panel starts hidden and is shown only by TreasureBoxOpenCoroutine.
 		mTreasureBoxResultGObj.SetActive (false);
