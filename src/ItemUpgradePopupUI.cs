@@ -75,9 +75,9 @@ public class ItemUpgradePopupUI : MonoBehaviour
         GameObject TDItemGObj = Resources.Load<GameObject>("UI/Prefab/3DItem");
         // Thirty fixed slots, found by the names "ID_000" to "ID_029". Materials fill them from
         // the last slot downward, so more than 30 materials would go past the array.
-        Transform[] maItemTransform = new Transform[30];
+        Transform[] maItemTransform = new Transform[HeroManageUI.MAX_ENHANCE_COUNT];
         //강화 웨이브 플레이용
-        bool[] maPlayEffectWave = new bool[30];
+        bool[] maPlayEffectWave = new bool[HeroManageUI.MAX_ENHANCE_COUNT];
         for (int i = 0; i < maItemTransform.Length; i++)
         {
             // The format {0:0##} always pads to three digits, giving, for example, ID_007.

@@ -7,13 +7,13 @@ public class ResourceUI : MonoBehaviour {
     public void    ClickAddCubicButton()
     {
         // The tab index is set before the shop is shown, so the shop opens on the cubic tab.
-        MainRootUI.mShopUI.GetComponent<ShopUI>().miCurShopIndex = 0;
+        MainRootUI.mShopUI.GetComponent<ShopUI>().miCurShopIndex = (int)ShopUI.ShopType.CubicShop;
         MainRootUI.HideAllShowUI(MainRootUI.UIType.Shop);
     }
     public void    ClickAddGoldButton()
     {
         // Index 1 opens the shop on the gold tab.
-        MainRootUI.mShopUI.GetComponent<ShopUI>().miCurShopIndex = 1;
+        MainRootUI.mShopUI.GetComponent<ShopUI>().miCurShopIndex = (int)ShopUI.ShopType.GoldShop;
         MainRootUI.HideAllShowUI(MainRootUI.UIType.Shop);
     }
     
