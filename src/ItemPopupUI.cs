@@ -302,7 +302,7 @@ public class ItemPopupUI : MonoBehaviour
         GameObject oEvolveButton        = gameObject.transform.FindChild("EvolveButton").gameObject;
         oEvolveButton.transform.FindChild("NameLabel").GetComponent<UILabel>().text = LM.GetDic("진화");
         
-        // Each popup type sets all seven controls explicitly because the popup object is reused
+        // Each popup type sets all eight controls explicitly because the popup object is reused
         // and earlier states would otherwise persist.
         if ( eItemPopupType == ItemPopupType.Info )
         {
