@@ -469,7 +469,7 @@ public class ItemPopupUI : MonoBehaviour
             string sColor;
 
             // 타이틀
-            sString = sString = "[ffff00]" + Item.GetItemTypeString(mItem.mItemData.meItemType) + "[-]    " + Item.GetItemGradeString(mItem.miGrade) + "\n";
+            sString = "[ffff00]" + Item.GetItemTypeString(mItem.mItemData.meItemType) + "[-]    " + Item.GetItemGradeString(mItem.miGrade) + "\n";
             if(mItem.mItemData.meItemType == ItemType.EvolveStone)
             {
                 sString += mItem.mItemData.mInfo;
