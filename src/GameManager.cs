@@ -3501,7 +3501,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 				oItem.SetItemData( ITEMCODE.TUTORIAL_RING, 1 );
 				AddInventory( oItem );
 
-				oHeroManageUI.CleraAllInventoryItemList();
+				oHeroManageUI.ClearAllInventoryItemList();
 				oHeroManageUI.AddInventoryItem( ItemType.Ring, 1, false, ItemPopupType.EquipInventory );
 				oHeroManageUI.UpdateReuseGridCellData();
 			}
@@ -3544,7 +3544,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 				oItem.SetItemData( ITEMCODE.TUTORIAL_CLAW, 1 );
 				AddInventory( oItem );
 
-				oHeroManageUI.CleraAllInventoryItemList();
+				oHeroManageUI.ClearAllInventoryItemList();
 				oHeroManageUI.AddInventoryItem( ItemType.Claw, 1, false, ItemPopupType.EquipInventory );
 				oHeroManageUI.UpdateReuseGridCellData();
 			}

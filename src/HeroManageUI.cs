@@ -433,7 +433,7 @@ public class HeroManageUI : MonoBehaviour
 	/// </summary>
 	public void UpdateInventoryItemList()
 	{
-		CleraAllInventoryItemList();
+		ClearAllInventoryItemList();
 
 		if ( meUIType == MainRootUI.UIType.HeroManage )
 		{
@@ -455,7 +455,7 @@ public class HeroManageUI : MonoBehaviour
 		UpdateReuseGridCellData();
 	}
 
-	public void CleraAllInventoryItemList()
+	public void ClearAllInventoryItemList()
 	{
 		mInventoryCellDataList.Clear();
 	}

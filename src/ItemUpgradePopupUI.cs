@@ -52,7 +52,7 @@ public class ItemUpgradePopupUI : MonoBehaviour
     }
 
     //강화 파괴 코루틴
-    private IEnumerator EnhaceCoroutine(Item TargetItem, List<Item> EnhanceMaterialItemList)
+    private IEnumerator EnhanceCoroutine(Item TargetItem, List<Item> EnhanceMaterialItemList)
     {
         //사운드 로드
         mEvolveAudioClip = Resources.Load<AudioClip>("Sound/Wave/Enhance");
@@ -297,7 +297,7 @@ public class ItemUpgradePopupUI : MonoBehaviour
         //강화 재료가 있는 경우
         if (EnhanceMaterialItemList != null)
         {
-            StartCoroutine(EnhaceCoroutine(TargetItem, EnhanceMaterialItemList));
+            StartCoroutine(EnhanceCoroutine(TargetItem, EnhanceMaterialItemList));
 
         }
         //습합/진화 재료가 있는 경우

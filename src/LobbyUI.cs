@@ -170,7 +170,7 @@ public class LobbyUI : MonoBehaviour
 			oCellData.miIndex = i;
 			oCellData.mLeagueRank = oLeagueRankList[i];
 			// 영웅 정보는 이번 주 순위만 ( GetSelectLeagueRank 가 mLeagueRankList 를 읽는다 )
-			oCellData.mLoabbyUI = ( meRankWeekType == LeagueWeekType.ThisWeek ) ? this : null;
+			oCellData.mLobbyUI = ( meRankWeekType == LeagueWeekType.ThisWeek ) ? this : null;
 			oRankItemGObj.GetComponent<RankItemUI>().UpdateData( oCellData );
 		}
 

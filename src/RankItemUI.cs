@@ -7,7 +7,7 @@ public class RankItemCellData : IReuseCellData
     public int miIndex;
 
     public LeagueRank mLeagueRank;
-    public LobbyUI mLoabbyUI;
+    public LobbyUI mLobbyUI;
 
     public int Index
     {
@@ -25,13 +25,13 @@ public class RankItemCellData : IReuseCellData
 
 public class RankItemUI : UIReuseScrollViewCell
 {
-    private LobbyUI mLoabbyUI;
+    private LobbyUI mLobbyUI;
     private int miIndex;
 
     public void ClidkRankItem()
     {
-        if( mLoabbyUI )
-            mLoabbyUI.ShowRankHeroInfo( miIndex );
+        if( mLobbyUI )
+            mLobbyUI.ShowRankHeroInfo( miIndex );
     }
 
     public void SetRankItem( LeagueRank oLeagueRank )
@@ -72,7 +72,7 @@ public class RankItemUI : UIReuseScrollViewCell
     {
         RankItemCellData data = ( RankItemCellData)CellData;
         SetRankItem( data.mLeagueRank);
-        mLoabbyUI = data.mLoabbyUI;
+        mLobbyUI = data.mLobbyUI;
         miIndex = data.miIndex;
     }
 

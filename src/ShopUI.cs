@@ -344,7 +344,7 @@ public class ShopUI : MonoBehaviour {
 		}
 	}
 
-	void UpdateTresureBoxShop()					//보물상자 상점 갱신
+	void UpdateTreasureBoxShop()					//보물상자 상점 갱신
 	{
 		//레이드 던전 AD제거 라벨 비활성화
 		mRemoveAdLabelGObj.SetActive (false);
@@ -470,7 +470,7 @@ public class ShopUI : MonoBehaviour {
 			}
 			else if(mCurShopData.miCode == TREASUREBOXSHOP_CODE)
 			{
-				UpdateTresureBoxShop ();
+				UpdateTreasureBoxShop ();
 			}
 		}
 		else if(mCurShopData.meShopType == ShopData.Type.BuyOne)	//원타임 구매 상점
