@@ -29,7 +29,7 @@ public class NetworkInGame : MonoBehaviour
 		switch(ePacketType)
 		{
 		case PacketType.PT_L_TCP_CHANNEL_INFO:
-			NetworkManager.Instance.SendClassPacket(10000, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_L_TCP_CHANNEL_INFO, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_LIVE:
@@ -37,20 +37,20 @@ public class NetworkInGame : MonoBehaviour
 				IPacketStream stStream = new IPacketStream(4096);
 				stStream.TCPStartWriteStream();
 
-				NetworkManager.Instance.SendStreamPacket(11000, stStream);
+				NetworkManager.Instance.SendStreamPacket((int)PacketType.PT_G_TCP_LIVE, stStream);
 			}
 			break;
 
 		case PacketType.PT_G_TCP_ACCOUNT_REGID:
-			NetworkManager.Instance.SendClassPacket(11002, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_ACCOUNT_REGID, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_ACCOUNT_LOGIN:
-			NetworkManager.Instance.SendClassPacket(11001, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_ACCOUNT_LOGIN, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_REFDATA:
-			NetworkManager.Instance.SendClassPacket(11005, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_REFDATA, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_HERO_LIST:
@@ -58,7 +58,7 @@ public class NetworkInGame : MonoBehaviour
 				IPacketStream stStream = new IPacketStream(4096);
 				stStream.TCPStartWriteStream();
 
-				NetworkManager.Instance.SendStreamPacket(11003, stStream);
+				NetworkManager.Instance.SendStreamPacket((int)PacketType.PT_G_TCP_HERO_LIST, stStream);
 			}
 			break;
 
@@ -67,7 +67,7 @@ public class NetworkInGame : MonoBehaviour
 				IPacketStream stStream = new IPacketStream(4096);
 				stStream.TCPStartWriteStream();
 
-				NetworkManager.Instance.SendStreamPacket(11006, stStream);
+				NetworkManager.Instance.SendStreamPacket((int)PacketType.PT_G_TCP_ITEM_LIST, stStream);
 			}
 			break;
 
@@ -78,7 +78,7 @@ public class NetworkInGame : MonoBehaviour
 				// in the reply. oSendPacket must be a SendLeagueRankList or the cast throws.
 				GameManager.Instance.meLeagueWeekType = (LeagueWeekType)((SendLeagueRankList)oSendPacket).mBType;
 
-				NetworkManager.Instance.SendClassPacket(11013, oSendPacket);
+				NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_LEAGUERANK_LIST, oSendPacket);
 			}
 			break;
 
@@ -87,7 +87,7 @@ public class NetworkInGame : MonoBehaviour
 				IPacketStream stStream = new IPacketStream(4096);
 				stStream.TCPStartWriteStream();
 
-				NetworkManager.Instance.SendStreamPacket(11023, stStream);
+				NetworkManager.Instance.SendStreamPacket((int)PacketType.PT_G_TCP_LEAGUE_REWARD_LIST, stStream);
 			}
 			break;
 
@@ -96,16 +96,16 @@ public class NetworkInGame : MonoBehaviour
 				IPacketStream stStream = new IPacketStream(4096);
 				stStream.TCPStartWriteStream();
 
-				NetworkManager.Instance.SendStreamPacket(11024, stStream);
+				NetworkManager.Instance.SendStreamPacket((int)PacketType.PT_G_TCP_LEAGUE_REWARD, stStream);
 			}
 			break;
 
 		case PacketType.PT_G_TCP_LEAGUE_HERO_INFO:
-			NetworkManager.Instance.SendClassPacket(11031, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_LEAGUE_HERO_INFO, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_LEAGUE_PRESENT:
-			NetworkManager.Instance.SendClassPacket(11033, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_LEAGUE_PRESENT, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_MAIL_LIST:
@@ -113,21 +113,21 @@ public class NetworkInGame : MonoBehaviour
 				IPacketStream stStream = new IPacketStream(4096);
 				stStream.TCPStartWriteStream();
 
-				NetworkManager.Instance.SendStreamPacket(11034, stStream);
+				NetworkManager.Instance.SendStreamPacket((int)PacketType.PT_G_TCP_MAIL_LIST, stStream);
 			}
 
 			break;
 
 		case PacketType.PT_G_TCP_MAIL_GET_ITEM:
-			NetworkManager.Instance.SendClassPacket(11035, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_MAIL_GET_ITEM, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_RANDOM_BOX_OPEN:
-			NetworkManager.Instance.SendClassPacket(11036, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_RANDOM_BOX_OPEN, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_HERO_REGISTER:
-			NetworkManager.Instance.SendClassPacket(11004, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_HERO_REGISTER, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_GAMESTART:
@@ -135,36 +135,36 @@ public class NetworkInGame : MonoBehaviour
 				IPacketStream stStream = new IPacketStream(4096);
 				stStream.TCPStartWriteStream();
 
-				NetworkManager.Instance.SendStreamPacket(11007, stStream);
+				NetworkManager.Instance.SendStreamPacket((int)PacketType.PT_G_TCP_GAMESTART, stStream);
 			}
 			break;
 
 		case PacketType.PT_G_TCP_GAMEREWARD:
-			NetworkManager.Instance.SendClassPacket(11008, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_GAMEREWARD, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_ITEM_EQUIP:
-			NetworkManager.Instance.SendClassPacket(11009, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_ITEM_EQUIP, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_ITEM_UPGRADE:
-			NetworkManager.Instance.SendClassPacket(11010, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_ITEM_UPGRADE, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_ITEM_EVOLUTION:
-			NetworkManager.Instance.SendClassPacket(11011, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_ITEM_EVOLUTION, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_ITEM_SELL:
-			NetworkManager.Instance.SendClassPacket(11030, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_ITEM_SELL, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_ITEM_USE:
-			NetworkManager.Instance.SendClassPacket(11032, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_ITEM_USE, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_SKILL_LEVELUP:
-			NetworkManager.Instance.SendClassPacket(11025, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_SKILL_LEVELUP, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_MISSION_LIST:
@@ -172,16 +172,16 @@ public class NetworkInGame : MonoBehaviour
 				IPacketStream stStream = new IPacketStream(4096);
 				stStream.TCPStartWriteStream();
 
-				NetworkManager.Instance.SendStreamPacket(11026, stStream);
+				NetworkManager.Instance.SendStreamPacket((int)PacketType.PT_G_TCP_MISSION_LIST, stStream);
 			}
 			break;
 
 		case PacketType.PT_G_TCP_MISSION_UPDATE:
-			NetworkManager.Instance.SendClassPacket(11027, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_MISSION_UPDATE, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_MISSION_REWARD:
-			NetworkManager.Instance.SendClassPacket(11028, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_MISSION_REWARD, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_SHOP_ITEM_LIST:
@@ -189,24 +189,24 @@ public class NetworkInGame : MonoBehaviour
 				IPacketStream stStream = new IPacketStream(4096);
 				stStream.TCPStartWriteStream();
 
-				NetworkManager.Instance.SendStreamPacket(11020, stStream);
+				NetworkManager.Instance.SendStreamPacket((int)PacketType.PT_G_TCP_SHOP_ITEM_LIST, stStream);
 			}
 			break;
 
 		case PacketType.PT_G_TCP_SHOP_RELOAD:
-			NetworkManager.Instance.SendClassPacket(11021, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_SHOP_RELOAD, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_SHOP_ITEM_BUY:
-			NetworkManager.Instance.SendClassPacket(11022, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_SHOP_ITEM_BUY, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_TREASURE_BOX_OPEN:
-			NetworkManager.Instance.SendClassPacket(11029, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_TREASURE_BOX_OPEN, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_DAILYDUNGEON_REWARD:
-			NetworkManager.Instance.SendClassPacket(11014, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_DAILYDUNGEON_REWARD, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_EXPLOREDUNGEON_LIST:
@@ -214,32 +214,32 @@ public class NetworkInGame : MonoBehaviour
 				IPacketStream stStream = new IPacketStream(4096);
 				stStream.TCPStartWriteStream();
 
-				NetworkManager.Instance.SendStreamPacket(11016, stStream);
+				NetworkManager.Instance.SendStreamPacket((int)PacketType.PT_G_TCP_EXPLOREDUNGEON_LIST, stStream);
 			}
 			break;
 
 		case PacketType.PT_G_TCP_USE_CUBIC:
-			NetworkManager.Instance.SendClassPacket(11015, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_USE_CUBIC, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_EXPLOREDUNGEON_OPEN:
-			NetworkManager.Instance.SendClassPacket(11017, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_EXPLOREDUNGEON_OPEN, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_EXPLOREDUNGEON_START:
-			NetworkManager.Instance.SendClassPacket(11018, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_EXPLOREDUNGEON_START, oSendPacket);
 			break;
 
 		case PacketType.PT_G_TCP_EXPLOREDUNGEON_REWARD:
-			NetworkManager.Instance.SendClassPacket(11019, oSendPacket);
+			NetworkManager.Instance.SendClassPacket((int)PacketType.PT_G_TCP_EXPLOREDUNGEON_REWARD, oSendPacket);
 			break;
 
 		case PacketType.PT_P_TCP_SET_CHECKINFO:
-			NetworkManager.Instance.SendClassPayPacket(1001, oSendPacket);
+			NetworkManager.Instance.SendClassPayPacket((int)PacketType.PT_P_TCP_SET_CHECKINFO, oSendPacket);
 			break;
 
 		case PacketType.PT_P_TCP_GET_CHECKINFO:
-			NetworkManager.Instance.SendClassPayPacket(1002, oSendPacket);
+			NetworkManager.Instance.SendClassPayPacket((int)PacketType.PT_P_TCP_GET_CHECKINFO, oSendPacket);
 			break;
 
 		case PacketType.PT_P_TCP_LIVE:
@@ -247,7 +247,7 @@ public class NetworkInGame : MonoBehaviour
 				IPacketStream stStream = new IPacketStream(4096);
 				stStream.TCPStartWriteStream();
 
-				NetworkManager.Instance.SendStreamPayPacket(999, stStream);
+				NetworkManager.Instance.SendStreamPayPacket((int)PacketType.PT_P_TCP_LIVE, stStream);
 			}
 			break;
 
@@ -256,7 +256,7 @@ public class NetworkInGame : MonoBehaviour
 				IPacketStream stStream = new IPacketStream(4096);
 				stStream.TCPStartWriteStream();
 
-				NetworkManager.Instance.SendStreamPayPacket(1000, stStream);
+				NetworkManager.Instance.SendStreamPayPacket((int)PacketType.PT_P_TCP_DISCONNECT, stStream);
 			}
 			break;
 		}
