@@ -379,15 +379,15 @@ public class NetworkInGame : MonoBehaviour
 
 				// Generic errors on login and account registration are not shown to the player;
 				// every other request gets the raw type and error code in a popup.
-				if((iPacketType != (short)(int)PacketType.PT_G_TCP_ACCOUNT_LOGIN)
-				   && (iPacketType != (short)(int)PacketType.PT_G_TCP_ACCOUNT_REGID))
+				if((iPacketType != (short)PacketType.PT_G_TCP_ACCOUNT_LOGIN)
+				   && (iPacketType != (short)PacketType.PT_G_TCP_ACCOUNT_REGID))
 				{
 					GameManager.Instance.ShowMsgPopup(MsgPopupType.OK, sMsg);
 				}
 
 				// Only a popup waiting on this exact request is closed with the Error result;
 				// replies to other requests leave it open.
-				if(iPacketType == (short)(int)GameManager.Instance.meWaitingPacketType)
+				if(iPacketType == (short)GameManager.Instance.meWaitingPacketType)
 				{
 					GameManager.Instance.HideWaitingPopup(GameManager.HideWatingPopupCallbackType.Error);
 				}
@@ -398,156 +398,156 @@ public class NetworkInGame : MonoBehaviour
 
 		switch(oReceivePacket.miPacketType)
 		{
-		case (short)(int)PacketType.PT_L_TCP_CHANNEL_INFO:
+		case (short)PacketType.PT_L_TCP_CHANNEL_INFO:
 			ReadChannelInfo(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_LIVE:
+		case (short)PacketType.PT_G_TCP_LIVE:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_ACCOUNT_REGID:
+		case (short)PacketType.PT_G_TCP_ACCOUNT_REGID:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_ACCOUNT_LOGIN:
+		case (short)PacketType.PT_G_TCP_ACCOUNT_LOGIN:
 			ReadLogin(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_REFDATA:
+		case (short)PacketType.PT_G_TCP_REFDATA:
 			ReadRefData(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_HERO_LIST:
+		case (short)PacketType.PT_G_TCP_HERO_LIST:
 			ReadHeroList(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_ITEM_LIST:
+		case (short)PacketType.PT_G_TCP_ITEM_LIST:
 			ReadItemList(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_LEAGUERANK_LIST:
+		case (short)PacketType.PT_G_TCP_LEAGUERANK_LIST:
 			ReadLeagueRankList(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_LEAGUE_REWARD_LIST:
+		case (short)PacketType.PT_G_TCP_LEAGUE_REWARD_LIST:
 			ReadLeagueRewardList(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_LEAGUE_REWARD:
+		case (short)PacketType.PT_G_TCP_LEAGUE_REWARD:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_LEAGUE_HERO_INFO:
+		case (short)PacketType.PT_G_TCP_LEAGUE_HERO_INFO:
 			ReadLeagueHeroInfo(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_LEAGUE_PRESENT:
+		case (short)PacketType.PT_G_TCP_LEAGUE_PRESENT:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_MAIL_LIST:
+		case (short)PacketType.PT_G_TCP_MAIL_LIST:
 			ReadMailList(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_MAIL_GET_ITEM:
+		case (short)PacketType.PT_G_TCP_MAIL_GET_ITEM:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_RANDOM_BOX_OPEN:
+		case (short)PacketType.PT_G_TCP_RANDOM_BOX_OPEN:
 			ReadRandomBoxOpen(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_HERO_REGISTER:
+		case (short)PacketType.PT_G_TCP_HERO_REGISTER:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_GAMESTART:
+		case (short)PacketType.PT_G_TCP_GAMESTART:
 			ReadGameStart(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_GAMEREWARD:
+		case (short)PacketType.PT_G_TCP_GAMEREWARD:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_ITEM_EQUIP:
+		case (short)PacketType.PT_G_TCP_ITEM_EQUIP:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_ITEM_UPGRADE:
+		case (short)PacketType.PT_G_TCP_ITEM_UPGRADE:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_ITEM_EVOLUTION:
+		case (short)PacketType.PT_G_TCP_ITEM_EVOLUTION:
 			ReadItemCombineEvolve(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_ITEM_SELL:
+		case (short)PacketType.PT_G_TCP_ITEM_SELL:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_ITEM_USE:
+		case (short)PacketType.PT_G_TCP_ITEM_USE:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_SKILL_LEVELUP:
+		case (short)PacketType.PT_G_TCP_SKILL_LEVELUP:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_MISSION_LIST:
+		case (short)PacketType.PT_G_TCP_MISSION_LIST:
 			ReadMissionList(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_MISSION_UPDATE:
+		case (short)PacketType.PT_G_TCP_MISSION_UPDATE:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_MISSION_REWARD:
+		case (short)PacketType.PT_G_TCP_MISSION_REWARD:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_SHOP_ITEM_LIST:
+		case (short)PacketType.PT_G_TCP_SHOP_ITEM_LIST:
 			ReadShopItemList(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_SHOP_RELOAD:
+		case (short)PacketType.PT_G_TCP_SHOP_RELOAD:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_SHOP_ITEM_BUY:
+		case (short)PacketType.PT_G_TCP_SHOP_ITEM_BUY:
 			ReadShopItemBuy(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_TREASURE_BOX_OPEN:
+		case (short)PacketType.PT_G_TCP_TREASURE_BOX_OPEN:
 			ReadTreasureBoxOpen(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_DAILYDUNGEON_REWARD:
+		case (short)PacketType.PT_G_TCP_DAILYDUNGEON_REWARD:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_EXPLOREDUNGEON_LIST:
+		case (short)PacketType.PT_G_TCP_EXPLOREDUNGEON_LIST:
 			ReadExploreDungeonList(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_USE_CUBIC:
+		case (short)PacketType.PT_G_TCP_USE_CUBIC:
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_EXPLOREDUNGEON_OPEN:
+		case (short)PacketType.PT_G_TCP_EXPLOREDUNGEON_OPEN:
 			ReadExploreDungeonOpen(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_EXPLOREDUNGEON_START:
+		case (short)PacketType.PT_G_TCP_EXPLOREDUNGEON_START:
 			ReadExploreDungeonStart(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_G_TCP_EXPLOREDUNGEON_REWARD:
+		case (short)PacketType.PT_G_TCP_EXPLOREDUNGEON_REWARD:
 			ReadExploreDungeonReward(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_P_TCP_SET_CHECKINFO:
+		case (short)PacketType.PT_P_TCP_SET_CHECKINFO:
 			ReadSetCheckInfo(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_P_TCP_GET_CHECKINFO:
+		case (short)PacketType.PT_P_TCP_GET_CHECKINFO:
 			ReadGetCheckInfo(oReceivePacket.mBaPacketData);
 			break;
 
-		case (short)(int)PacketType.PT_P_TCP_LIVE:
+		case (short)PacketType.PT_P_TCP_LIVE:
 			break;
 
-		case (short)(int)PacketType.PT_P_TCP_DISCONNECT:
+		case (short)PacketType.PT_P_TCP_DISCONNECT:
 			break;
 		}
 
 		// A successful reply closes the waiting popup only if it is the packet being waited for,
 		// and this happens after its data has been applied. Reply types with no case above still
 		// reach this check.
-		if(oReceivePacket.miPacketType == (short)(int)GameManager.Instance.meWaitingPacketType)
+		if(oReceivePacket.miPacketType == (short)GameManager.Instance.meWaitingPacketType)
 		{
 			GameManager.Instance.HideWaitingPopup(GameManager.HideWatingPopupCallbackType.EndReceive);
 		}
@@ -1413,7 +1413,7 @@ public class NetworkInGame : MonoBehaviour
 		IPacketStream stStream = new IPacketStream(BaPacketData);
 		stStream.StartReadStream();
 
-		GameManager.Instance.miRewardKey = (int)stStream.ReadInt32();
+		GameManager.Instance.miRewardKey = stStream.ReadInt32();
 		iReadSize += 2;
 
 		return iReadSize;
