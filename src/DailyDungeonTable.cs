@@ -67,8 +67,8 @@ public class DailyDungeonTable : TextParse
 			}
 			else
 			{
-				uint eindex = Convert.ToUInt32 (StringList.Dequeue ());
-				DailyDungeonData dailyDungeonData = Get (eindex);
+				uint iCode = Convert.ToUInt32 (StringList.Dequeue ());
+				DailyDungeonData dailyDungeonData = Get (iCode);
 				dailyDungeonData.mName = (string)(StringList.Dequeue ());
 			}
 		}

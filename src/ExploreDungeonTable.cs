@@ -118,8 +118,8 @@ public class ExploreDungeonTable : TextParse
 			}
 			else
 			{
-				uint miCode = System.Convert.ToUInt32(StringList.Dequeue());
-				ExploreDungeonData oExploreDungeonData = Get(miCode);
+				uint iCode = System.Convert.ToUInt32(StringList.Dequeue());
+				ExploreDungeonData oExploreDungeonData = Get(iCode);
 				oExploreDungeonData.mName = (string)StringList.Dequeue();
 			}
 		}

@@ -111,8 +111,8 @@ public class ItemTable : TextParse
 
         // Codes with category below 9 are folded to 100000000 plus the last four digits, e.g.
         // 300004603 looks up 100004603; codes 900000000 and above are used unchanged.
-        uint uiTemp = iCode / 100000000;
-        if (uiTemp < 9)
+        uint uiCategory = iCode / 100000000;
+        if (uiCategory < 9)
         {
             iCode = 100000000 + iCode % 10000;
         }

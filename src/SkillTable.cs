@@ -118,10 +118,10 @@ public class SkillTable : TextParse {
 				SkillData oSkillData = new SkillData();
 				ReadStringData(oSkillData, StringList);
 
-				SkillData oSkillData2 = Get(oSkillData.miCode);
+				SkillData oTableSkillData = Get(oSkillData.miCode);
 
-				oSkillData2.mName = oSkillData.mName;
-				oSkillData2.mInfo = oSkillData.mInfo;
+				oTableSkillData.mName = oSkillData.mName;
+				oTableSkillData.mInfo = oSkillData.mInfo;
 			}
 			else
 			{

@@ -60,8 +60,8 @@ public class TutorialTable : TextParse
 				TutorialData oTutorialData = new TutorialData();
 				ReadStringData(oTutorialData, StringList);
 
-				TutorialData oTutorialData2 = mTutorialDataList[StringIndex];
-				oTutorialData2.mValue = oTutorialData.mValue;
+				TutorialData oTableTutorialData = mTutorialDataList[StringIndex];
+				oTableTutorialData.mValue = oTutorialData.mValue;
 			}
 			else
 			{
