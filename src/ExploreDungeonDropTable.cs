@@ -6,12 +6,12 @@ using System.Collections.Generic;
 /// </summary>
 public class ExploreDungeonDropData
 {
-	public int msDifficultyMin;
-	public int msDifficultyMax;
+	public int miDifficultyMin;
+	public int miDifficultyMax;
 	public int miDropPercent;
 	public uint miUseItemCode;
-	public int miiUseItemMin;
-	public int miiUseItemMax;
+	public int miUseItemMin;
+	public int miUseItemMax;
 	/// <summary>
 	/// Six grade weights, one per grade, where index 0 is grade 1.
 	/// </summary>
@@ -25,12 +25,12 @@ public class ExploreDungeonDropData
 
 	public void SetRefData( ReceiveRefExploreDungeonDrop oReceiveRefExploreDungeonDrop )
 	{
-		msDifficultyMin = oReceiveRefExploreDungeonDrop.msDifficultyMin;
-		msDifficultyMax = oReceiveRefExploreDungeonDrop.msDifficultyMax;
+		miDifficultyMin = oReceiveRefExploreDungeonDrop.msDifficultyMin;
+		miDifficultyMax = oReceiveRefExploreDungeonDrop.msDifficultyMax;
 		miDropPercent = oReceiveRefExploreDungeonDrop.mBDropPercent;
 		miUseItemCode = oReceiveRefExploreDungeonDrop.miUseItemCode;
-		miiUseItemMin = oReceiveRefExploreDungeonDrop.mBUseItemMin;
-		miiUseItemMax = oReceiveRefExploreDungeonDrop.mBUseItemMax;
+		miUseItemMin = oReceiveRefExploreDungeonDrop.mBUseItemMin;
+		miUseItemMax = oReceiveRefExploreDungeonDrop.mBUseItemMax;
 
 		miaItemDropRate[0] = oReceiveRefExploreDungeonDrop.msGrade01Rate;
 		miaItemDropRate[1] = oReceiveRefExploreDungeonDrop.msGrade02Rate;
@@ -68,7 +68,7 @@ public class ExploreDungeonDropTable : TextParse
 	{
 		foreach( ExploreDungeonDropData oExploreDungeonDropData in mExploreDungeonDropDataList )
 		{
-			if( iDifficulty >= oExploreDungeonDropData.msDifficultyMin && iDifficulty <= oExploreDungeonDropData.msDifficultyMax )
+			if( iDifficulty >= oExploreDungeonDropData.miDifficultyMin && iDifficulty <= oExploreDungeonDropData.miDifficultyMax )
 			{
 				return oExploreDungeonDropData;
 			}

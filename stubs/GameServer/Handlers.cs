@@ -1153,7 +1153,7 @@ public class Handlers
 				RowList.Add( MakeReward( (byte)DEF.REWARD_TYPE.Item, mRefData.GetRandomEquip( GetDropGrade( oDrop ), mRandom ), 1 ) );
 			}
 
-			int iUseItemCount = mRandom.Next( oDrop.miiUseItemMin, Math.Max( oDrop.miiUseItemMin, oDrop.miiUseItemMax ) + 1 );
+			int iUseItemCount = mRandom.Next( oDrop.miUseItemMin, Math.Max( oDrop.miUseItemMin, oDrop.miUseItemMax ) + 1 );
 			if ( oDrop.miUseItemCode != 0 && iUseItemCount > 0 )
 			{
 				RowList.Add( MakeReward( (byte)DEF.REWARD_TYPE.Item, oDrop.miUseItemCode, (uint)iUseItemCount ) );
