@@ -169,5 +169,5 @@ public class EnemySkillTable : TextParse
 		return null;
 	}
 
-	public Dictionary<uint,EnemySkillData> GetMonsterDic() { return mEnemySkillDataDic; }
+	public Dictionary<uint,EnemySkillData> GetEnemySkillDic() { return mEnemySkillDataDic; }
 }
