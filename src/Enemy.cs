@@ -707,7 +707,7 @@ public class Enemy : MonoBehaviour
     }
 
     // 관통 등으로 인한 지속적 데미지 처리
-    public void PrecentDamage(int iPercent)
+    public void PercentDamage(int iPercent)
     {
         // Takes a percent of max HP. Max 1050 at 10% gives 105. Zero or negative percents do
         // nothing.

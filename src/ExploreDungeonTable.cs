@@ -31,7 +31,7 @@ public class ExploreDungeonData
 	/// 2 (total 100), miDropPercent 40 and index 1: 30*100*40/(100*100) = 12. Weights that add up
 	/// to zero throw DivideByZeroException.
 	/// </summary>
-	public int GetItemDropPrecent( int iIndex )
+	public int GetItemDropPercent( int iIndex )
 	{
 		int iTotal = 0;
 		for( int i = 0; i < mExploreDungeonDropData.miaItemDropRate.Length; i++ )

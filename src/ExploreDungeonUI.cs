@@ -772,7 +772,7 @@ public class ExploreDungeonUI : MonoBehaviour {
 			oSelectPercentLabel.text = Item.GetItemGradeString(i+1);
 
 			oSelectPercentLabel = oRewardItemGrade.FindChild("StatusLabel").GetComponent<UILabel>();
-			oSelectPercentLabel.text = mCurExploreDungeonData.GetItemDropPrecent(i) + "%";
+			oSelectPercentLabel.text = mCurExploreDungeonData.GetItemDropPercent(i) + "%";
 
 		}
 

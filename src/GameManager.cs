@@ -471,13 +471,13 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 		return null;
 	}
 	
-	public static Vector3 GetDirVector( Quaternion Rotation, float fMagnitue )
+	public static Vector3 GetDirVector( Quaternion Rotation, float fMagnitude )
 	{
 		// Rotates forward (+Z) by Rotation and scales it. Example: 90 degrees about Y with
 		// magnitude 2 gives (2, 0, 0).
 		Vector3 DirVector = new Vector3( 0, 0, 1 );
 		DirVector = Rotation * DirVector;
-		DirVector *= fMagnitue;
+		DirVector *= fMagnitude;
 		
 		return DirVector;
 	}
@@ -1095,7 +1095,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 						iPercentDamage = iBossPercentDamage;
 					}
 					
-					oEnemy.PrecentDamage( iPercentDamage );
+					oEnemy.PercentDamage( iPercentDamage );
 				}
 				else
 				{
@@ -1122,7 +1122,7 @@ public class GameManager : MonoBehaviour, WeldatoSolution.FinishBannerCallback
 				
 				if ( bPercentDamage )
 				{
-					CurHero.PrecentDamage( iHeroPercentDamage );
+					CurHero.PercentDamage( iHeroPercentDamage );
 				}
 				
 				PlayEffectWave( EffectWaveType.BombHit );

@@ -2022,7 +2022,7 @@ public partial class Hero : MonoBehaviour
     }
 
     //백분율 손상
-    public void PrecentDamage(int iPercent)
+    public void PercentDamage(int iPercent)
     {
         // Ignores DEF, options and the potion. For example, 20% of 1000 max HP is 200.
         int iDamage = miMaxHP * iPercent / 100;

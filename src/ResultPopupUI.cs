@@ -8,11 +8,11 @@ public class ResultPopupUI : MonoBehaviour
 
     UILabel mUserLevelLabel;
     UIProgressBar mUserExpGauge;
-    UILabel mUserExpPrecentLabel;
+    UILabel mUserExpPercentLabel;
 
     UILabel mHeroLevelLabel;
     UIProgressBar mHeroExpGauge;
-    UILabel mHeroExpPrecentLabel;
+    UILabel mHeroExpPercentLabel;
 
     UILabel mScoreLabel;
     UILabel mGoldLabel;
@@ -80,11 +80,11 @@ public class ResultPopupUI : MonoBehaviour
     {
         mUserLevelLabel.text = "Lv." + GameManager.Instance.mExpTable.GetUserLevel(miUserExp);
         mUserExpGauge.value = GameManager.Instance.mExpTable.GetUserExpGauge(miUserExp);
-        mUserExpPrecentLabel.text = Mathf.FloorToInt(mUserExpGauge.value * 100.0f) + "%";
+        mUserExpPercentLabel.text = Mathf.FloorToInt(mUserExpGauge.value * 100.0f) + "%";
 
         mHeroLevelLabel.text = "Lv." + GameManager.Instance.mExpTable.GetHeroLevel(miHeroExp);
         mHeroExpGauge.value = GameManager.Instance.mExpTable.GetHeroExpGauge(miHeroExp);
-        mHeroExpPrecentLabel.text = Mathf.FloorToInt(mHeroExpGauge.value * 100.0f) + "%";
+        mHeroExpPercentLabel.text = Mathf.FloorToInt(mHeroExpGauge.value * 100.0f) + "%";
 
         mScoreLabel.text = miScore.ToString();
         mGoldLabel.text = "G" + miGold.ToString();
@@ -164,14 +164,14 @@ public class ResultPopupUI : MonoBehaviour
         UILabel oUserNameLabel = oUserBackSpriteTransform.FindChild("NameLabel").GetComponent<UILabel>();
         oUserNameLabel.text = GameManager.Instance.mUserNick;
         mUserExpGauge = oUserBackSpriteTransform.FindChild("ExpGauge").GetComponent<UIProgressBar>();
-        mUserExpPrecentLabel = oUserBackSpriteTransform.FindChild("ExpGauge/Thumb/Label").GetComponent<UILabel>();
+        mUserExpPercentLabel = oUserBackSpriteTransform.FindChild("ExpGauge/Thumb/Label").GetComponent<UILabel>();
 
         Transform oHeroBackSpriteTransform = GameManager.FindChild(this.transform, "HeroBackSprite");
         mHeroLevelLabel = oHeroBackSpriteTransform.FindChild("LevelLabel").GetComponent<UILabel>();
         UILabel oHeroNameLabel = oHeroBackSpriteTransform.FindChild("NameLabel").GetComponent<UILabel>();
         oHeroNameLabel.text = mHero.mHeroData.mName;
         mHeroExpGauge = oHeroBackSpriteTransform.FindChild("ExpGauge").GetComponent<UIProgressBar>();
-        mHeroExpPrecentLabel = oHeroBackSpriteTransform.FindChild("ExpGauge/Thumb/Label").GetComponent<UILabel>();
+        mHeroExpPercentLabel = oHeroBackSpriteTransform.FindChild("ExpGauge/Thumb/Label").GetComponent<UILabel>();
 
         Transform oScoreBackSpriteTransform = GameManager.FindChild(this.transform, "ScoreBackSprite");
         UILabel oScoreNameLabel = oScoreBackSpriteTransform.FindChild("NameLabel").GetComponent<UILabel>();

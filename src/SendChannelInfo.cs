@@ -9,14 +9,14 @@ using System.Runtime.InteropServices;
 public class SendChannelInfo
 {
     [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 5)]
-	public string mFlatform;
+	public string mPlatform;
 	
     [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 50)]
 	public string mVersion;
 
-    public SendChannelInfo(string Flatform, string Version)
+    public SendChannelInfo(string Platform, string Version)
 	{
-		this.mFlatform = Flatform;
+		this.mPlatform = Platform;
 		this.mVersion = Version;
 	}
 }

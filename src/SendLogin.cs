@@ -9,7 +9,7 @@ using System.Runtime.InteropServices;
 public class SendLogin
 {
     [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 5)]
-    public string mFlatform;
+    public string mPlatform;
 
     [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 50)]
 	public string mID;
@@ -17,9 +17,9 @@ public class SendLogin
     [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 50)]
     public string mVersion;
 
-    public SendLogin(string Flatform, string ID, string Version)
+    public SendLogin(string Platform, string ID, string Version)
 	{
-        this.mFlatform = Flatform;
+        this.mPlatform = Platform;
 		this.mID = ID;
         this.mVersion = Version;
 	}

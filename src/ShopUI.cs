@@ -488,7 +488,7 @@ public class ShopUI : MonoBehaviour {
 		mTreasureBoxResultGObj.SetActive (false);
 	}
 
-	IEnumerator OpenTresureBoxCoroutine(Vector3 StartPos, Vector3 EndPos, uint iItemCode)
+	IEnumerator OpenTreasureBoxCoroutine(Vector3 StartPos, Vector3 EndPos, uint iItemCode)
 	{
 		GameObject ItemGObj = UnityEngine.Object.Instantiate (mItemPrefab) as GameObject;
 		ItemGObj.transform.parent = transform.FindChild ("TreasureBoxResult/TreasureBoxItem");
@@ -583,12 +583,12 @@ public class ShopUI : MonoBehaviour {
 		if(iItemCount == 1)
 		{
 			uint iItemCode = GameManager.Instance.miaTreasureBoxItem[0];
-			StartCoroutine (OpenTresureBoxCoroutine(TreasureBoxGObj.transform.localPosition, new Vector3(0, -50, 0), iItemCode));
+			StartCoroutine (OpenTreasureBoxCoroutine(TreasureBoxGObj.transform.localPosition, new Vector3(0, -50, 0), iItemCode));
 		}
 		else
 		{
 			uint iItemCode = GameManager.Instance.miaTreasureBoxItem[0];
-			StartCoroutine (OpenTresureBoxCoroutine(TreasureBoxGObj.transform.localPosition, new Vector3(-450, -70, 0), iItemCode));
+			StartCoroutine (OpenTreasureBoxCoroutine(TreasureBoxGObj.transform.localPosition, new Vector3(-450, -70, 0), iItemCode));
 			
 			yield return new WaitForSeconds (0.2f);
 			int iX = 0;
@@ -600,7 +600,7 @@ public class ShopUI : MonoBehaviour {
 				// Position is x = -250 + iX * 180 and y = 20 - iY * 180. For example, the second
 				// item lands at (-250, 20), the sixth at (470, 20) and the seventh wraps to (-250,
 				// -160).
-				StartCoroutine (OpenTresureBoxCoroutine(TreasureBoxGObj.transform.localPosition, new Vector3((float)(-250 + iX * 180), (float)(20 - iY * 180), 0), iItemCode));
+				StartCoroutine (OpenTreasureBoxCoroutine(TreasureBoxGObj.transform.localPosition, new Vector3((float)(-250 + iX * 180), (float)(20 - iY * 180), 0), iItemCode));
 				
 				iX++;
 				if(iX == 5)

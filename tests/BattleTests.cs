@@ -10,7 +10,7 @@ using static StartTests;
 // stand-in on loopback, the Field scene with its stage's spawn points, GameManager's waves, the end at
 // the time limit, the result popup and its reward, the pause popup and the debug panel. The stand-in
 // engine fires no animation events, so no hero attack lands: the tests kill enemies the way a bomb or
-// a meteor does (PrecentDamage) and walk the hero by setting its position.
+// a meteor does (PercentDamage) and walk the hero by setting its position.
 [Collection("GameManager")]
 public class BattleTests
 {
@@ -129,7 +129,7 @@ public class BattleTests
 			GameObject.Find( "/UI Root/DebugUI" ).GetComponent<DebugUI>().ClickB1Button();
 			Enemy oBoss = Assert.Single( Monsters(), e => e.meGrade == EnemyGrade.Boss );
 			Assert.Equal( oBoss.mMonsterData.mName, Label( "/UI Root/FieldUI/BossInfo/NameLabel" ) );
-			oBoss.PrecentDamage( 100 );
+			oBoss.PercentDamage( 100 );
 			Run( 0.2f );
 			Assert.Equal( 1, oGame.miBossKillCount );
 			oHero.transform.position = oBoss.transform.position;
@@ -208,7 +208,7 @@ public class BattleTests
 			Assert.Equal( oHero.mHeroData.mfItemGainRange * 3f, oHero.mfItemGainRange );
 			GameObject.Find( "/UI Root/DebugUI" ).GetComponent<DebugUI>().ClickB1Button();
 			Enemy oBoss = Assert.Single( Monsters(), e => e.meGrade == EnemyGrade.Boss );
-			oBoss.PrecentDamage( 100 );
+			oBoss.PercentDamage( 100 );
 			Run( 0.2f );
 			oHero.transform.position = oBoss.transform.position + new Vector3( oHero.mHeroData.mfItemGainRange * 2f, 0f, 0f );
 			Run( 3f );
@@ -296,12 +296,12 @@ public class BattleTests
 				List<Enemy> OldList = Monsters();
 				for ( int i = 4; i < OldList.Count; i++ )
 				{
-					OldList[i].PrecentDamage( 100 );
+					OldList[i].PercentDamage( 100 );
 				}
 				Run( 0.3f );
 				Assert.Equal( iWave, oGame.miWaveIndex );
 
-				OldList[3].PrecentDamage( 100 );
+				OldList[3].PercentDamage( 100 );
 				oGame.mfTimeLimit = 30;
 				Run( 0.3f, () => oGame.miWaveIndex == iWave + 1 );
 				Assert.Equal( 60f, oGame.mfTimeLimit, 0 );
@@ -324,7 +324,7 @@ public class BattleTests
 			List<Enemy> LastList = Monsters();
 			for ( int i = 3; i < LastList.Count; i++ )
 			{
-				LastList[i].PrecentDamage( 100 );
+				LastList[i].PercentDamage( 100 );
 			}
 			Run( 4.5f );
 			Assert.Equal( 10, oGame.miWaveIndex );

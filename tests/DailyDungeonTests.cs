@@ -9,7 +9,7 @@ using static StartTests;
 // The daily dungeon as the player reaches it: the lobby's daily dungeon button against the server
 // stand-in on loopback, DailyDungeonUI's buttons, the battle field with the daily dungeon's waves,
 // the result popup and what the server then holds. The stand-in engine fires no animation events,
-// so no hero attack lands: the boss is killed the way a meteor or a bomb does (PrecentDamage).
+// so no hero attack lands: the boss is killed the way a meteor or a bomb does (PercentDamage).
 [Collection("GameManager")]
 public class DailyDungeonTests
 {
@@ -98,14 +98,14 @@ public class DailyDungeonTests
 			List<Enemy> OldList = Monsters();
 			for ( int i = 3; i < OldList.Count; i++ )
 			{
-				OldList[i].PrecentDamage( 100 );
+				OldList[i].PercentDamage( 100 );
 			}
 			oGame.mfTimeLimit = 60;
 			Run( 1f );
 		}
 		Enemy oBoss = Assert.Single( Monsters(), e => e.meGrade == EnemyGrade.Boss );
 		Assert.Equal( oGame.mCurDailyDungeonData.miBossCode, oBoss.mMonsterData.miCode );
-		oBoss.PrecentDamage( 100 );
+		oBoss.PercentDamage( 100 );
 		Run( 10f, () => oGame.mResultPopup && !oGame.mWaitingPopup );
 		Run( 3.5f );
 		Assert.Equal( GameManager.FieldResult.DailyDungeonClear, oGame.meFieldResult );
